@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Destroyer : MonoBehaviour
+{
+    public void destroy()
+    {
+        Destroy(this.gameObject);
+    }
+}

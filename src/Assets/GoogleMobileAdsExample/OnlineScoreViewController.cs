@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class OnlineCountdownScoreViewController : MonoBehaviour
+{
+
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LoadInitializedValue : MonoBehaviour
+{
+    void Awake()
+    {
+        if (OnlineLoadingCommunicate.pairedInformation==null)
+            OnlineSceneManager.loadSelectMode();
+    }
+}

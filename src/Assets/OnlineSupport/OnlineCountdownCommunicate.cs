@@ -1,0 +1,106 @@
+using System;
+using UnityEngine;
+
+public class OnlineCountdownCommunicate
+{
+    public static OnlineCountdownCommunicate ࢯ;
+
+    Action<FOnCountdown.PlayerAddScoreInformation> onPlayerAddScoreHit;
+    Action clientFinishCmd;
+    Action playerCountFinishCmd;
+    public FOnCountdown.CountdownStartInformation ࡀ;
+    [NonSerialized] public FOnCountdown.CountdownFinishInformation ࡨ;
+    bool isPlayerCountFinished;
+    bool isGameOver;
+    public OnlineCountdownCommunicate()
+    {
+        OnlineCountdownSequeneAction.clearAll();
+        ࢯ = this;
+        Action<FOnCountdown.CountdownStartInformation> OnCountdownInitializedCmd = (FOnCountdown.CountdownStartInformation startInformation) =>
+        {
+            ࡀ = startInformation;
+            OnlineCountdownSequeneAction.addAction(() =>
+            {
+                OnlineCountdownSceneController.instance.scoreView.initContent();
+            });
+        };
+        onPlayerAddScoreHit = (FOnCountdown.PlayerAddScoreInformation scoreInformation) =>
+        {
+        };
+        Action<FOnCountdown.CompetitorScoreInformation> OnCompetitorScoreUpdateCmd = (FOnCountdown.CompetitorScoreInformation competitorScore) =>
+        {
+            OnlineCountdownSequeneAction.addAction(() =>
+            {
+                OnlineCountdownSceneController.instance.scoreView.setCompetitorScore(competitorScore.ࡵ);
+
+            });
+        };
+        playerCountFinishCmd = () =>
+        {
+        };
+        Action<FOnCountdown.CountdownFinishInformation> OnCountdownFinishedCmd = (FOnCountdown.CountdownFinishInformation finishInformation) =>
+        {
+            OnlineCountdownSequeneAction.addAction(() =>
+            {
+                isGameOver = true;
+                //économie
+                int yourCoin = OnlineLoadingCommunicate.pairedInformation.ahw;
+                int totalCoin = 0;
+                int result = finishInformation.ahs - finishInformation.ahu;
+                if (result == 0)
+                {
+                    totalCoin = 0; GamePref.addCoin(yourCoin);
+                }
+                else if (result > 0)
+                {
+
+                    int vs = Mathf.RoundToInt((1f - FOnFindCompetitor.ahv / 100f) * yourCoin);
+
+                    totalCoin = yourCoin + vs;
+                    GamePref.addCoin(totalCoin);
+                }
+                else
+                {
+                    totalCoin = 0;
+                }
+                ࡨ = finishInformation;
+
+                OnlineCountdownGameOverController.totalCoin = totalCoin;
+                //showMenu
+
+                OnlineCountdownSceneController.instance.gameOver();
+            });
+        };
+        clientFinishCmd = () =>
+        {
+        };
+
+        FOnCountdown.StartGame(OnCountdownInitializedCmd, ref onPlayerAddScoreHit, OnCompetitorScoreUpdateCmd, ref playerCountFinishCmd, OnCountdownFinishedCmd, ref clientFinishCmd, () =>
+        {
+            OnlineCountdownSequeneAction.addAction(() =>
+            {
+                OnlineCountdownSceneController.instance.backButton();
+            });
+        });
+    }
+
+    public void countFinish()
+    {
+        if (isPlayerCountFinished)
+            return;
+        isPlayerCountFinished = true;
+        playerCountFinishCmd();
+    }
+    public void playerExit()
+    {
+        if (isGameOver)
+            return;
+        isGameOver = true;
+        clientFinishCmd();
+    }
+
+    public void addScore(bool headShot)
+    {
+        onPlayerAddScoreHit(new FOnCountdown.PlayerAddScoreInformation() { ahp = headShot ? 2 : 1,ahq= headShot });
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class TransformGripper : MonoBehaviour {
+
+    public Transform gripable;
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	void LateUpdate () {
+        if (gripable != null)
+            gripable.position = transform.position;
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using med;
+
+public class GuideButton : MonoBehaviour
+{
+    public void startGuide()
+    {
+        GuidePref.resetGuide();
+        WeaponPref.weaponPrefabs[0].setActive();
+        GamePref.setLeftHand(true);
+        SceneManager.playingScene();
+    }
+}

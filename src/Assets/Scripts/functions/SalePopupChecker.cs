@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class SalePopupChecker : MonoBehaviour
+{
+    public static bool showSale = false;
+    // Use this for initialization
+    void Start()
+    {
+        if (!showSale && GuidePref.isSeenGuide.getValue())
+        {
+            showSale = true;
+            if (SalePopupController.isHasSale())
+            {
+
+                SalePopupController.showSalePopup();
+            }
+
+        }
+        Destroy(gameObject);
+    }
+}

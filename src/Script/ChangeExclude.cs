@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ChangeExclude : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}
