@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -14,9 +15,16 @@ using UnityEngine.UI;
 
 public static partial class Game
 {
-    // scene name -> builder; each scene's file adds its own
+    // scene name -> builder, and the prefabs' registrations: each scene's file adds its own in a
+    // static method named register...
     static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
     static readonly List<Action> prefabs = new List<Action>();
+
+    static Game()
+    {
+        foreach (MethodInfo register in typeof(Game).GetMethods(BindingFlags.Static | BindingFlags.NonPublic))
+            if (register.Name.StartsWith("register")) register.Invoke(null, null);
+    }
     static readonly List<string> output = new List<string>();
     static Dictionary<string, string> shownTexts = new Dictionary<string, string>();
     static string shownScene;

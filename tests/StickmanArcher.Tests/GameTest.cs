@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+// Each test starts the game afresh from the example's start, with its own empty PlayerPrefs file.
+public abstract class GameTest : IDisposable
+{
+    readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+        Environment.SetEnvironmentVariable("STUDIO_SERVER_FILE", null);
+    }
+
+    public void Dispose()
+    {
+        File.Delete(prefs);
+    }
+
+    protected static string start(string scene = "StartScene") { return Game.start(scene); }
+    protected static string run(string command) { return Game.run(command); }
+    protected static T find<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
+}
