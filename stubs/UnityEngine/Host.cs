@@ -80,7 +80,7 @@ namespace UnityEngine.StandIn
         // (normal against the relative velocity) and the relative velocity.
         public static void SendCollision(GameObject to, Collider2D other, Vector2 point, Vector2 relativeVelocity)
         {
-            Vector2 normal = relativeVelocity.magnitude > 1e-5f ? -relativeVelocity.normalized : ((Vector2)to.transform.position - point).normalized;
+            Vector2 normal = relativeVelocity.magnitude > 1e-5f ? new Vector2(0, 0) - relativeVelocity.normalized : ((Vector2)to.transform.position - point).normalized;
             var collision = new Collision2D
             {
                 collider = other,

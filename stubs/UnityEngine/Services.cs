@@ -33,6 +33,7 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+        static readonly Dictionary<string, Type> scripts = new Dictionary<string, Type>();
         static readonly Type[] art = { typeof(Sprite), typeof(AudioClip), typeof(AnimationClip), typeof(Texture), typeof(Texture2D), typeof(Material), typeof(Mesh) };
 
         internal static void Reset() { prefabs.Clear(); loaded.Clear(); }
@@ -89,8 +90,9 @@ namespace UnityEngine
         {
             var json = JsonUtility.Parse(System.IO.File.ReadAllText(file));
             string script = json["m_Script"]?.GetValue<string>();
-            Type t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
-                .FirstOrDefault(x => (x.Name == script || x.FullName == script) && typeof(ScriptableObject).IsAssignableFrom(x) && !x.IsAbstract);
+            if (script == null || !scripts.TryGetValue(script, out Type t))
+                scripts[script ?? ""] = t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
+                    .FirstOrDefault(x => (x.Name == script || x.FullName == script) && typeof(ScriptableObject).IsAssignableFrom(x) && !x.IsAbstract);
             if (t == null) { Debug.LogError($"The referenced script ({script}) on asset {path} is missing!"); return null; }
             var so = (ScriptableObject)Activator.CreateInstance(t, true);
             so.m_name = Path.GetFileName(path);
@@ -134,7 +136,8 @@ namespace UnityEngine
                 if (string.IsNullOrEmpty(file)) file = "PlayerPrefs.json";
                 try
                 {
-                    if (System.IO.File.Exists(file) && JsonNode.Parse(System.IO.File.ReadAllText(file)) is JsonObject root)
+                    string text = System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file) : "";
+                    if (text.Trim().Length > 0 && JsonNode.Parse(text) is JsonObject root)
                         foreach (string kind in kinds)
                             if (root[kind] is JsonObject o)
                                 foreach (var kv in o)
@@ -227,6 +230,11 @@ namespace UnityEngine
             if (t == typeof(string)) WriteString(sb, (string)v ?? "");
             else if (t == typeof(bool)) sb.Append((bool)v ? "true" : "false");
             else if (t.IsEnum) sb.Append(Convert.ToInt64(v).ToString(CultureInfo.InvariantCulture));
+            else if (t == typeof(float) || t == typeof(double))
+            {
+                string n = Convert.ToString(v, CultureInfo.InvariantCulture);
+                sb.Append(n).Append(n.IndexOfAny(new[] { '.', 'E', 'N', 'I' }) < 0 ? ".0" : "");
+            }
             else if (t.IsPrimitive) sb.Append(Convert.ToString(t == typeof(char) ? (int)(char)v : v, CultureInfo.InvariantCulture));
             else if (t.IsArray || Engine.IsList(t))
             {
