@@ -146,7 +146,7 @@ public class iTween : MonoBehaviour
     {
         string method = args[key] as string;
         if (method != null)
-            gameObject.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
+            gameObject.SendMessage(method, value); // no receiver: nothing happens, as with iTween's DontRequireReceiver
     }
 
     void Update()
@@ -176,7 +176,7 @@ public class iTween : MonoBehaviour
             Destroy(this);
             return;
         }
-        elapsed = 0;
+        elapsed -= time;
         if (loopType == LoopType.pingPong)
             backward = !backward;
     }
