@@ -137,18 +137,18 @@ public class StickmanArcherController : MonoBehaviour
 
             if (hc.currentHealth <= 0f)
             {
-                var currentSceneName = SceneManager.GetActiveScene().name;
+                var currentSceneName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 
                 if(!this.cs.dieforCoin)
                 {
                     if (currentSceneName.Equals("PlayingScene") || currentSceneName.Equals("PlayingSceneRight") || currentSceneName.Equals("TwoPlayer"))
                     {
-                        var weaponType = ArchievementList.Instance.AchievementWeaponKillEnemy();
+                        var weaponType = ArchievementList.instance.AchievementWeaponKillEnemy();
                         if(this.cs.weaponID == weaponType)
-                            ArchievementList.Instance.addWeaponKillEnemyAchievement(1);
+                            ArchievementList.instance.addWeaponKillEnemyAchievement(1);
 
                         if(cs.headshot)
-                            ArchievementList.Instance.addHeadshotArchievement(1);
+                            ArchievementList.instance.addHeadshotArchievement(1);
                     }
                 }
 
@@ -157,7 +157,7 @@ public class StickmanArcherController : MonoBehaviour
                 {
                     if (currentSceneName.Equals("PlayingScene") || currentSceneName.Equals("PlayingSceneRight"))
                     {
-                        ArchievementList.Instance.addKillEnemyArchievement(1);
+                        ArchievementList.instance.addKillEnemyArchievement(1);
                     }
                 }
                 
@@ -372,7 +372,7 @@ public class StickmanArcherController : MonoBehaviour
 
             x.gameObject.SetActive(false);
             var relativeAngle   = x.angleOffset;
-            var arrowGO   = genNewArrow(x.arrowPrefab, transform.getParent(typeof(Canvas)), x.rectTransform, targetAngle + relativeAngle);
+            var arrowGO   = genNewArrow(x.arrowPrefab, transform.getParent(typeof(Canvas)), x.castIgnoreTransform, targetAngle + relativeAngle);
             if(controlArrowLayer)
             {
                 if(cs.archer.gameObject.layer == LayerMask.NameToLayer("StickmanA"))

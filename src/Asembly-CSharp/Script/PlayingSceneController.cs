@@ -70,7 +70,7 @@ public class PlayingSceneController : MonoBehaviour
         var stickman = Instantiate(playerPrefab, playerPrefab.parent, false);
         stickman.SetSiblingIndex(playerPrefab.GetSiblingIndex());
         var updater = stickman.GetComponentInChildren<StickmanUpdater>(true);
-        updater.stickmanName = WeaponPref.getCurrentActiveWeapon().stickmanName;
+        updater.stickmanName = WeaponPref.getCurrentActiveWeapon().code;
 
         var dragController = stickman.GetComponentInChildren<DragConsoleController>(true);
         dragController.onDie.AddListener(onPlayerDie);

@@ -31,7 +31,7 @@ public class OnlineCountdownCommunicate
         {
             OnlineCountdownSequeneAction.addAction(() =>
             {
-                OnlineCountdownSceneController.instance.scoreView.setCompetitorScore(competitorScore.ࡵ);
+                OnlineCountdownSceneController.instance.scoreView.setCompetitorScore(competitorScore.competitorScore);
 
             });
         };
@@ -44,9 +44,9 @@ public class OnlineCountdownCommunicate
             {
                 isGameOver = true;
                 //économie
-                int yourCoin = OnlineLoadingCommunicate.pairedInformation.ahw;
+                int yourCoin = OnlineLoadingCommunicate.pairedInformation.betCoin;
                 int totalCoin = 0;
-                int result = finishInformation.ahs - finishInformation.ahu;
+                int result = finishInformation.personalScore - finishInformation.competitorScore;
                 if (result == 0)
                 {
                     totalCoin = 0; GamePref.addCoin(yourCoin);
@@ -54,7 +54,7 @@ public class OnlineCountdownCommunicate
                 else if (result > 0)
                 {
 
-                    int vs = Mathf.RoundToInt((1f - FOnFindCompetitor.ahv / 100f) * yourCoin);
+                    int vs = Mathf.RoundToInt((1f - FOnFindCompetitor.headshotRatio / 100f) * yourCoin);
 
                     totalCoin = yourCoin + vs;
                     GamePref.addCoin(totalCoin);
@@ -101,6 +101,6 @@ public class OnlineCountdownCommunicate
 
     public void addScore(bool headShot)
     {
-        onPlayerAddScoreHit(new FOnCountdown.PlayerAddScoreInformation() { ahp = headShot ? 2 : 1,ahq= headShot });
+        onPlayerAddScoreHit(new FOnCountdown.PlayerAddScoreInformation() { ScorePointAdded = headShot ? 2 : 1,isHeadshot= headShot });
     }
 }

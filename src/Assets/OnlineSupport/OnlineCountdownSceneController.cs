@@ -56,7 +56,7 @@ public class OnlineCountdownSceneController : MonoBehaviour
         newPlayer.SetSiblingIndex(playerPrefab.GetSiblingIndex());
 
         var stickmanUpdater = newPlayer.GetComponentInChildren<StickmanUpdater>(true);
-        stickmanUpdater.stickmanName = WeaponPref.getCurrentActiveWeapon().ࡖ;
+        stickmanUpdater.stickmanName = WeaponPref.getCurrentActiveWeapon().code;
         newPlayer.GetComponentInChildren<DragConsoleController>(true).onDie.AddListener(() => onPlayerDie());
         stickmanUpdater.onInitialized.AddListener(() =>
         {
@@ -116,7 +116,7 @@ public class OnlineCountdownSceneController : MonoBehaviour
         startMatch.startCount(() =>
         {
             Time.timeScale = 1f;
-            instance.countdownView.resetTime(OnlineCountdownCommunicate.ࢯ.ࡀ.ahr);
+            instance.countdownView.resetTime(OnlineCountdownCommunicate.ࢯ.ࡀ.countStartSecond);
         });
     }
 

@@ -75,7 +75,7 @@ public class AutomaticStickmanController : MonoBehaviour
 	
 	void orderShot()
 	{
-		string sceneName = SceneManager.GetActiveScene().name;
+		string sceneName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 		if((sceneName.Contains("PlayingScene") && !PlayingSceneController.playing)
 			|| (sceneName.Contains("Loading") && OnlineLoadingSceneController.instance != null && !OnlineLoadingSceneController.playing))
 		{
@@ -189,7 +189,7 @@ public class AutomaticStickmanController : MonoBehaviour
 	{
 		yield return new WaitForSeconds(delay);
 		Hashtable args = new Hashtable();
-		args.Add("from", archer.archer.automaticStickmanStartBowing);
+		args.Add("from", archer.automaticStickmanStartBowing);
 		args.Add("to", angle);
 		args.Add("time", buildTime);
 		args.Add("easeType", "linear");

@@ -35,9 +35,9 @@ public class GamePlayGuideController : MonoBehaviour
         if (!GuidePref.GuideAimingAction.getValue())
         {
             bool aimingGuideFinish = false;
-            if (!(WeaponPref.getCurrentActiveWeapon().id == 0 && gameObject.scene.name.Equals("PlayingScene", System.StringComparison.OrdinalIgnoreCase)))
+            if (!(WeaponPref.getCurrentActiveWeapon().ID == 0 && gameObject.scene.name.Equals("PlayingScene", System.StringComparison.OrdinalIgnoreCase)))
             {
-                WeaponPref.weaponPrefabs[0].setActive();
+                WeaponPref.propertyList[0].setActive();
                 GamePref.setLeftHand(true);
 
                 SceneManager.playingScene();

@@ -6,7 +6,7 @@ public class GuideButton : MonoBehaviour
     public void startGuide()
     {
         GuidePref.resetGuide();
-        WeaponPref.weaponPrefabs[0].setActive();
+        WeaponPref.propertyList[0].setActive();
         GamePref.setLeftHand(true);
         SceneManager.playingScene();
     }

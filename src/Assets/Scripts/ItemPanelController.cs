@@ -32,7 +32,7 @@ public class ItemPanelController : MonoBehaviour
             if (addShieldSuccess)
             {
                 ItemPref.addShieldItem(-1);
-                ArchievementList.archievementList.addUseItemArchievement(1);
+                ArchievementList.instance.addUseItemArchievement(1);
                 UpdateItemNumber();
             }
         }
@@ -60,7 +60,7 @@ public class ItemPanelController : MonoBehaviour
             if (addHealthSuccess)
             {
                 ItemPref.addHealthItem(-1);
-                ArchievementList.archievementList.addUseItemArchievement(1);
+                ArchievementList.instance.addUseItemArchievement(1);
                 UpdateItemNumber();
             }
         }
@@ -88,7 +88,7 @@ public class ItemPanelController : MonoBehaviour
             if (freezeEnemySuccess)
             {
                 ItemPref.addFreezeItem(-1);
-                ArchievementList.archievementList.addUseItemArchievement(1);
+                ArchievementList.instance.addUseItemArchievement(1);
                 UpdateItemNumber();
             }
         }
@@ -117,7 +117,7 @@ public class ItemPanelController : MonoBehaviour
             if (superArrowSuccess)
             {
                 ItemPref.addSuperDamageItem(-1);
-                ArchievementList.archievementList.addUseItemArchievement(1);
+                ArchievementList.instance.addUseItemArchievement(1);
                 UpdateItemNumber();
             }
         }

@@ -12,15 +12,15 @@ public class SalePopupWeaponItemController : MonoBehaviour
 
     public void UpdateView()
     {
-        WeaponPref.WeaponProperty wp = WeaponPref.weaponInfo[WeaponID];
+        WeaponPref.WeaponProperty wp = WeaponPref.propertyList[WeaponID];
         transform.Find("Name").GetComponentInChildren<Text>().text = wp.name;
 
-        Sprite sprite = Resources.Load("img_" + wp.image, typeof(Sprite)) as Sprite;
+        Sprite sprite = Resources.Load("img_" + wp.code, typeof(Sprite)) as Sprite;
         transform.Find("Image").GetComponent<Image>().sprite = sprite;
 
         Transform info = transform.Find("Info");
-        info.Find("Damage/Value/Image").GetComponent<Image>().fillAmount = wp.powerFloatValue;
-        info.Find("Delay/Value").GetComponentInChildren<Text>().text = wp.delay;
+        info.Find("Damage/Value/Image").GetComponent<Image>().fillAmount = wp.damagePoint;
+        info.Find("Delay/Value").GetComponentInChildren<Text>().text = wp.delayPerShot;
         info.Find("Power/Value").GetComponentInChildren<Text>().text = wp.power;
     }
 }

@@ -12,8 +12,8 @@ public class StartSceneController : MonoBehaviour
         GameObject.Find("SinglePlayer/Score").GetComponent<Text>().text = GameLanguage.getText("SSBestScore") + ": " + GamePref.getScore().ToString();
         SoundButtonController.isSoundEnable();
 
-        GlobalCoinFunction.ShopCoinInformation coinInformation = ShopCoinPref.allInformations;
-        ShopPackageFunction.ShopPackageInfo[] packages = ShopPackageFunction.allPackages;
+        GlobalCoinFunction.ShopCoinInformation coinInformation = ShopCoinPref.item;
+        ShopPackageFunction.ShopPackageInfo[] packages = ShopPackageFunction.packageInfo;
     }
 
     // Update is called once per frame

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 
-public class UniGOFunc
+public static class UniGOFunc
 {
 	private static int _UNITY_VERSION;
 
@@ -58,7 +58,7 @@ public class UniGOFunc
 		return result.ToArray();
 	}
 
-	public static Collider2D[] getAllCollider2D(GameObject[] gos, bool onlyEnabled)
+	public static Collider2D[] getAllCollider2D(GameObject[] gos, bool onlyEnabled = false)
 	{
 		List<Collider2D> result = new List<Collider2D>();
 		foreach (GameObject go in gos)
@@ -148,7 +148,7 @@ public class UniGOFunc
 		}
 	}
 
-	public static Transform getParent(Transform tf, Type type)
+	public static Transform getParent(this Transform tf, Type type)
 	{
 		for (Transform current = tf; current.parent != null; current = current.parent)
 		{
@@ -218,7 +218,7 @@ public class UniGOFunc
 		}
 	}
 
-	public static Vector2 collisionVelocity(Collision2D coll)
+	public static Vector2 collisionVelocity(this Collision2D coll)
 	{
 		return (is_UNITY_5_4_OR_NEWER ? 1 : -1) * coll.relativeVelocity;
 	}

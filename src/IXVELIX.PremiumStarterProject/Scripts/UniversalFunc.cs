@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public class UniversalFunc
+public static class UniversalFunc
 {
 	public static bool isBeetween(float num1, float num2, float num3)
 	{
@@ -32,7 +32,7 @@ public class UniversalFunc
 	/// <param name="up">Direction; (1,0), (0,1), (-1,0) and (0,-1) give 0, 90, 180 and -90 angle rotation, respectively</param>
 	/// <param name="offset">The angle delta</param>
 	/// <returns>Return angle as quaternion with "Z" axis</returns>
-	public static Quaternion vector2toQuaternion(Vector2 up, float offset)
+	public static Quaternion vector2toQuaternion(this Vector2 up, float offset = 0)
 	{
 		float a = offset + Mathf.Atan2(up.y, up.x) * Mathf.Rad2Deg;
 		return Quaternion.AngleAxis(a, Vector3.forward);

@@ -56,7 +56,7 @@ public class ShopCoinController : MonoBehaviour
     public void addCoin(int coin)
     {
         GamePref.addCoin(coin);
-        bool isNewArchievementNotification = ArchievementList.bja.addBuyCoinsAchievement(1);
+        bool isNewArchievementNotification = ArchievementList.instance.addBuyCoinsAchievement(1);
 
         CoinController coinController = FindObjectOfType(typeof(CoinController)) as CoinController;
         if (coinController != null)

@@ -13,4 +13,9 @@ public class GlobalVariable
 
     public static bool checkIntentionalExit = false;
     public static float TimeShowAdsInQuiGame = 30f;
+
+    //Studio settings (PELSAREXGlobal)
+    public static long customtimer;
+    public static string admobbanner, quizadinter, admobintermediation, admobrewardedmediation, unityadsreward;
+    public static bool admobmediation;
 }

@@ -45,6 +45,8 @@ public static class FOnCountdown
 		/// </summary>
 		public int personalMWnCount;
 		public int personalRanking;
+		public int competitorScore;
+		public int competitorHeadshotCount;
 	}
 }
 
@@ -111,6 +113,7 @@ public class FOnCountdownSimulation : MonoBehaviour
 				personalScore = _personalScore,
 				personalHeadshotCount = _personalMCount,
 				personalMWnCount = competitor_score,
+				competitorScore = competitor_score,
 				personalRanking = 2
 			});
 

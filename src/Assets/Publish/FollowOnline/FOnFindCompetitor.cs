@@ -4,6 +4,7 @@ using UnityEngine;
 public static class FOnFindCompetitor
 {
 	public static float timeForCancel = 0.5f;
+	public static float headshotRatio = 10f;	//the server's cut of the winnings, in percent
 
 	public static void findCompetitor(FindCompetitorInformation parameters, Action<PairedInformation> onSucess, Action onFailed, ref Action onCancel)
 	{
@@ -14,6 +15,8 @@ public static class FOnFindCompetitor
 	{
 		public string faceIconUrl;
 		public int distanceScore;	//คะแนนให้ความรู้สึกห่าง
+		public string competitorName;
+		public int betCoin;
 	}
 
 	[Serializable]

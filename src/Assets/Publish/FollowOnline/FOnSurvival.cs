@@ -23,6 +23,7 @@ public static class FOnSurvival
 	{
 		public int totalSecondAdded;
 		public bool isWin;
+		public bool isHeadshot;
 	}
 
 	public class CompetitorScoreInformation
@@ -55,5 +56,7 @@ public static class FOnSurvival
 		/// จำนวนการ multi หรือ mega kill
 		/// </summary>
 		public int totalMWinCount;
+		public int competitorTotalAliveSecond;
+		public int competitorHeadshot;
 	}
 }

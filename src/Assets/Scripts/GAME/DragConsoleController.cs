@@ -75,10 +75,10 @@ public class DragConsoleController : MonoBehaviour {
     }
     void UpdateGuideView(){
         if(guideBowController==null){
-            guideBowController = Object.Instantiate(archerCharacter.archer.guideBow,transform,false);
+            guideBowController = Object.Instantiate(archerCharacter.archer.bowGuideController,transform,false);
             guideBowController.gameObject.SetActive(false);
         }
-        guideBowController.transform.position = archerCharacter.archer.guideBow.transform.position;
+        guideBowController.transform.position = archerCharacter.archer.bowGuideController.transform.position;
     }
     void freeze(){
         showContent(false);
@@ -163,7 +163,7 @@ public class DragConsoleController : MonoBehaviour {
         isDrag = true;
         Vector2 dragStartVec = dragStart;
         
-        if(!archerCharacter.freezed){
+        if(!archerCharacter.isFreeze){
             showContent(true);
         }
         dragClick = dragStartVec; 
@@ -207,7 +207,7 @@ public class DragConsoleController : MonoBehaviour {
         float calAngle = (archerCharacter.archer.transform.lossyScale.x < 0) ? Mathf.Lerp(inverseMin,inverseMax,value.y) : Mathf.Lerp(minimumAngle,maximumAngle,value.y);
         
         
-        if(!archerCharacter.freezed && onShootable != null){
+        if(!archerCharacter.isFreeze && onShootable != null){
             onShootable.Invoke(dragDelta.magnitude<minimumDragDistance ? -1: force ,calAngle,new Vector3(float.NaN,float.NaN));
         }
 
@@ -281,9 +281,9 @@ public class DragConsoleController : MonoBehaviour {
 
         Vector2 value = getValue(deltaDrag);
         
-        if(!archerCharacter.freezed && onDragging != null && deltaDrag.magnitude>= 0.1f){
+        if(!archerCharacter.isFreeze && onDragging != null && deltaDrag.magnitude>= 0.1f){
             
-            if(showGuide && archerCharacter.archer.guideBow!=null && archerCharacter.archer.guideBow.transform.parent.gameObject.activeInHierarchy){
+            if(showGuide && archerCharacter.archer.bowGuideController!=null && archerCharacter.archer.bowGuideController.transform.parent.gameObject.activeInHierarchy){
                 if(guideBowController == null || !guideBowController.gameObject.activeInHierarchy){
                     Vector2 gv = guideVector;
                     Vector2 gvv = getValue(gv);
@@ -298,7 +298,7 @@ public class DragConsoleController : MonoBehaviour {
                     Vector2 v = guideVector.normalized * f;
                     
                     guideBowController.gameObject.SetActive(true) ;
-                    guideBowController.preview(v,Physics2D.gravity *  weaponGenerator.arrowPrefab.GetComponent<ArrowController>().arrowGravityScale,UniversalFunc.parseColor("FFFFFF8F"));
+                    guideBowController.preview(v,Physics2D.gravity *  weaponGenerator.arrowPrefab.GetComponent<ArrowController>().gravity,UniversalFunc.parseColor("FFFFFF8F"));
                 }
             }
 
@@ -310,7 +310,7 @@ public class DragConsoleController : MonoBehaviour {
                     Vector2 v = deltaDrag.normalized * f;
                     
                 
-                    StartCoroutine(endFrameAction(()=>archerCharacter.archer.showGuide(v,Physics2D.gravity *  weaponGenerator.arrowPrefab.GetComponent<ArrowController>().arrowGravityScale,perfectDrag? UniversalFunc.parseColor("00FF37FF"):UniversalFunc.parseColor("fffff") )));
+                    StartCoroutine(endFrameAction(()=>archerCharacter.archer.showGuide(v,Physics2D.gravity *  weaponGenerator.arrowPrefab.GetComponent<ArrowController>().gravity,perfectDrag? UniversalFunc.parseColor("00FF37FF"):UniversalFunc.parseColor("fffff") )));
                 }else{
                     archerCharacter.archer.hideGuide();
                 }

@@ -7,7 +7,7 @@ public class FreezeElement : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         this.stickmanArcherCharacter = transform.parent.GetComponent<StickmanArcherCharacter>();
-        this.stickmanArcherCharacter.freezed = true;
+        this.stickmanArcherCharacter.isFreeze = true;
         Vector3 scale = this.stickmanArcherCharacter.archer.transform.localScale;
         if(scale.x < 0){
             this.transform.localScale = new Vector2(-transform.localScale.x,transform.localScale.y);
@@ -19,7 +19,7 @@ public class FreezeElement : MonoBehaviour {
 	public void destroy(){
         if(isDestroy)return;
         isDestroy = true;
-        stickmanArcherCharacter.freezed = false;
+        stickmanArcherCharacter.isFreeze = false;
         Destroy(gameObject);
     }
 }

@@ -47,9 +47,9 @@ public class AutomaticSpawnController : MonoBehaviour {
         int[] stickmanSpawnID = getAutomaticStickmanSpawnID(score);
         int stickmanSpawnIndex = stickmanSpawnID[score % stickmanSpawnID.Length];
         if (stickmanSpawnIndex < 0) {
-            stickmanSpawnIndex = UnityEngine.Random.Range(0, WeaponPref.weaponPrefabPairs.Length);
+            stickmanSpawnIndex = UnityEngine.Random.Range(0, WeaponPref.propertyList.Length);
         }
-        stickmanUpdater.stickmanName = WeaponPref.weaponPrefabPairs[stickmanSpawnIndex].weaponName;
+        stickmanUpdater.stickmanName = WeaponPref.propertyList[stickmanSpawnIndex].code;
 
         stickarcher.gameObject.SetActive(true);
         spawnedStickmanOriginalPosition = stickarcher.position;

@@ -24,7 +24,7 @@ public class WeaponsPackage : ShopPackageInterface
 
         foreach (string weaponName in weaponNames)
         {
-            WeaponPref.WeaponProperty weapon = WeaponPref.properties.FirstOrDefault(w => w.keyName.Equals(weaponName, System.StringComparison.OrdinalIgnoreCase));
+            WeaponPref.WeaponProperty weapon = WeaponPref.propertyList.FirstOrDefault(w => w.code.Equals(weaponName, System.StringComparison.OrdinalIgnoreCase));
             if (weapon != null)
             {
                 weapon.buy(true);
@@ -40,7 +40,7 @@ public class WeaponsPackage : ShopPackageInterface
     {
         foreach (string weaponName in weaponNames)
         {
-            WeaponPref.WeaponProperty weapon = WeaponPref.properties.FirstOrDefault(w => w.keyName.Equals(weaponName, System.StringComparison.OrdinalIgnoreCase));
+            WeaponPref.WeaponProperty weapon = WeaponPref.propertyList.FirstOrDefault(w => w.code.Equals(weaponName, System.StringComparison.OrdinalIgnoreCase));
             if (weapon != null)
             {
                 if (!weapon.isTakeOwn())

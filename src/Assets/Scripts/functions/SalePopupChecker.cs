@@ -6,7 +6,7 @@ public class SalePopupChecker : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if (!showSale && GuidePref.isSeenGuide.getValue())
+        if (!showSale && GuidePref.GuideStartGame.getValue())
         {
             showSale = true;
             if (SalePopupController.isHasSale())

@@ -31,7 +31,7 @@ public class FOnFindCompetitorSimulation : MonoBehaviour
         {
             actPaired(new FOnFindCompetitor.PairedInformation()
             {
-                opponentName = "Donaln Trump",
+                competitorName = "Donaln Trump",
                 betCoin = getBetcoin(info.betType, receiverCoin, betcoinOppen)
             });
             stopAllConnection();
@@ -47,7 +47,7 @@ public class FOnFindCompetitorSimulation : MonoBehaviour
     private int getBetcoin(FOnFindCompetitor.FindCompetitorInformation.BetType mode, int receiverCoin, int opponentCoin)
     {
         int betCoin = Mathf.Min(receiverCoin, opponentCoin);
-        if (mode == FOnFindCompetitor.FindCompetitorInformation.BetType.free)
+        if (mode == FOnFindCompetitor.FindCompetitorInformation.BetType.Single)
             betCoin = Mathf.Min(betCoin, 1000);
         return betCoin;
     }

@@ -109,7 +109,7 @@ public class PurchaseInappHandler : MonoBehaviour {
         observerSuccess = unityEvent;
         actionSuccess = null;
         Regex rgx = new Regex("[^a-zA-Z0-9 -]");
-        string productId = "archerfight_product_pelsarex_" + rgx.Replace(ShopCoinPref.mInstance.items[indexCoin].price, string.Empty);
+        string productId = "archerfight_product_pelsarex_" + rgx.Replace(ShopCoinPref.item.items[indexCoin].price, string.Empty);
         OpenIAB.purchaseProduct(productId, string.Empty);
     }
     //Purchase pack

@@ -21,7 +21,7 @@ public class FOnSurvivalSimulation : MonoBehaviour
     {
         actStart(new FOnSurvival.SurvivalStartInformation()
         {
-            spawnOfEnemy = 1f
+            countStartSecond = 1f
         });
 
         int playerScore = 0;
@@ -29,11 +29,11 @@ public class FOnSurvivalSimulation : MonoBehaviour
 
         actAddPlayerScore = (item) =>
         {
-            playerScore += item.score;
-            playerKill += item.isHeadShot ? 1 : 0;
+            playerScore += item.totalSecondAdded;
+            playerKill += item.isHeadshot ? 1 : 0;
 
 
-            print("Push to server: add " + item.score + " score point and isHeadshot=" + item.isHeadShot);
+            print("Push to server: add " + item.totalSecondAdded + " score point and isHeadshot=" + item.isHeadshot);
         };
 
         int competitorScore = 0;
@@ -45,8 +45,8 @@ public class FOnSurvivalSimulation : MonoBehaviour
                 competitorKill += 1;
                 actCompetitorUpdateNewScore(new FOnSurvival.CompetitorScoreInformation()
                 {
-                    kill = competitorKill,
-                    score = competitorScore,
+                    competitorWinRound = competitorKill,
+                    competitorTotalAliveSecond = competitorScore,
                 });
             }, i);
         }
@@ -56,11 +56,11 @@ public class FOnSurvivalSimulation : MonoBehaviour
             print("Player dead");
             actGameOver(new FOnSurvival.SurvivalFinishInformation()
             {
-                winner = false,
-                playerScore = playerScore,
-                playerKill = playerKill,
-                competitorKill = competitorKill,
-                competitorScore = competitorScore,
+                isWinOverall = false,
+                totalAliveSecond = playerScore,
+                totalHeadshot = playerKill,
+                competitorHeadshot = competitorKill,
+                competitorTotalAliveSecond = competitorScore,
             });
             stopAllConnection();
         };
@@ -69,11 +69,11 @@ public class FOnSurvivalSimulation : MonoBehaviour
         {
             actGameOver(new FOnSurvival.SurvivalFinishInformation()
             {
-                winner = true,
-                playerScore = playerScore,
-                playerKill = playerKill,
-                competitorKill = competitorKill,
-                competitorScore = competitorScore,
+                isWinOverall = true,
+                totalAliveSecond = playerScore,
+                totalHeadshot = playerKill,
+                competitorHeadshot = competitorKill,
+                competitorTotalAliveSecond = competitorScore,
             });
             stopAllConnection();
         }, 60);

@@ -12,18 +12,18 @@ public class OnlineCountdownGameOverController : MonoBehaviour
     public static float totalCoin;
     void Start()
     {
-        setValue(OnlineCountdownSceneController.instance.serverCommunicate.onlineTotalEndTheGame);
+        setValue(OnlineCountdownSceneController.instance.serverCommunicate.ࡨ);
         Time.timeScale = 0;
     }
 
     public void setValue(FOnCountdown.CountdownFinishInformation gameData)
     {
 
-        if (gameData.bestScore == gameData.competitorBestScore)
+        if (gameData.personalScore == gameData.competitorScore)
         {
             title.text = "Draw Match";
         }
-        else if (gameData.bestScore > gameData.competitorBestScore)
+        else if (gameData.personalScore > gameData.competitorScore)
         {
             title.text = "You win";
         }
@@ -34,11 +34,11 @@ public class OnlineCountdownGameOverController : MonoBehaviour
 
         time.text = CountdownController.secondsToString(OnlineCountdownSceneController.instance.countdownView.duration);
         playerName.text = FOnUsername.getUsername();
-        playerScore.text = gameData.bestScore.ToString();
-        playerHeadshot.text = gameData.headshot.ToString();
+        playerScore.text = gameData.personalScore.ToString();
+        playerHeadshot.text = gameData.personalHeadshotCount.ToString();
         competitorName.text = OnlineLoadingCommunicate.pairedInformation.competitorName;
-        competitorScore.text = gameData.competitorBestScore.ToString();
-        competitorHeadshot.text = gameData.competitorHeadshot.ToString();
+        competitorScore.text = gameData.competitorScore.ToString();
+        competitorHeadshot.text = gameData.competitorHeadshotCount.ToString();
 
         if(totalCoin <= 0)
         {

@@ -63,7 +63,7 @@ public class ItemSpawnController : MonoBehaviour {
     {
         string name;
         
-        Scene scene = SceneManager.GetActiveScene();
+        Scene scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
         name = scene.name;
         if(name.Contains("PlayingScene") && !PlayingSceneController.playing) return null;
         RectTransform it = GetComponent<RectTransform>();

@@ -34,9 +34,9 @@ public class OnlineSurvivalCommunicate{
             var communicate = this;
             OnlineSurvivalSequeneAction.addAction(()=>{
                 communicate.destroyed = true;
-                int basicCoin = OnlineLoadingCommunicate.pairedInformation.goldReward;
+                int basicCoin = OnlineLoadingCommunicate.pairedInformation.betCoin;
                 int totalCoin = 0;
-                if(finishInformation.isWinner){
+                if(finishInformation.isWinOverall){
                     int headshotBonus = Mathf.RoundToInt((1f-FOnFindCompetitor.headshotRatio/100f)*basicCoin);
                     totalCoin = basicCoin + headshotBonus;
                     GamePref.addCoin(totalCoin);
@@ -60,8 +60,8 @@ public class OnlineSurvivalCommunicate{
 
     public void addScore(bool isHeadshot){
         addScoreAction(new FOnSurvival.PlayerAddScoreInformation{
-            addScoreValue = isHeadshot?2:1,
-            isHeadshotShot = isHeadshot
+            totalSecondAdded = isHeadshot?2:1,
+            isHeadshot = isHeadshot
         });
     }
 
@@ -74,7 +74,7 @@ public class OnlineSurvivalCommunicate{
     private static void competitorStateChange(FOnSurvival.CompetitorScoreInformation a){
         FOnSurvival.CompetitorScoreInformation _survivalState = a;
         OnlineSurvivalSequeneAction.addAction(()=>{
-            OnlineSurvivalSceneController.instance.scoreView.setCompetitorScore(_survivalState.currentScore);
+            OnlineSurvivalSceneController.instance.scoreView.setCompetitorScore(_survivalState.competitorTotalAliveSecond);
         });
     }
 

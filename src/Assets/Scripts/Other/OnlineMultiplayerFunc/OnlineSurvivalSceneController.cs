@@ -74,7 +74,7 @@ public class OnlineSurvivalSceneController : MonoBehaviour{
         var newPlayer = GameObject.Instantiate(playerPrefab, playerPrefab.parent, false);
         newPlayer.SetSiblingIndex(playerPrefab.GetSiblingIndex());
         var playerUpdater = newPlayer.GetComponentInChildren<StickmanUpdater>(true);
-        playerUpdater.stickmanName = WeaponPref.getCurrentActiveWeapon().name;
+        playerUpdater.stickmanName = WeaponPref.getCurrentActiveWeapon().code;
         var dragConsoler = newPlayer.GetComponentInChildren<DragConsoleController>(true);
         dragConsoler.onDie.AddListener(onPlayerDie);
         playerUpdater.onInitialized.AddListener(()=>{
@@ -126,7 +126,7 @@ public class OnlineSurvivalSceneController : MonoBehaviour{
         Time.timeScale = 0f;
         startMatch.startCount(()=>{
             Time.timeScale = 1f;
-            OnlineSurvivalSceneController.instance.countupView.resetTime(OnlineSurvivalCommunicate.instance.survivalStartInformation.totalRoomMillisecond);
+            OnlineSurvivalSceneController.instance.countupView.resetTime(OnlineSurvivalCommunicate.instance.survivalStartInformation.countStartSecond);
         });
     }
 

@@ -43,7 +43,7 @@ public class StickmanUpdater : MonoBehaviour
             if (_stickman == null)
             {
                 _stickman = Instantiate(_stickmanRaw, transform, false);
-                _stickman.weaponID = WeaponPref.awz.ToList().FindIndex(weapon => weapon.ࡖ.Equals(stickmanName));
+                _stickman.weaponID = WeaponPref.propertyList.ToList().FindIndex(weapon => weapon.code.Equals(stickmanName));
             }
 
             stickman = _stickman;

@@ -16,7 +16,7 @@ public class OnlineLoadingCommunicate : MonoBehaviour
         delegate (FOnFindCompetitor.PairedInformation info)
         {
             pairedInformation = info;
-            GamePref.addCoin(-pairedInformation.usedCoin);
+            GamePref.addCoin(-pairedInformation.betCoin);
             if (mode == FOnFindCompetitor.FindCompetitorInformation.Type.Countdown)
             {
                 new OnlineCountdownCommunicate();

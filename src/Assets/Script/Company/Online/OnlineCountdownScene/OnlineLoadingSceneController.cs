@@ -73,7 +73,7 @@ public class OnlineLoadingSceneController : MonoBehaviour
         var playerClone = Instantiate(playerPrefab, playerPrefab.parent, false);
         playerClone.SetSiblingIndex(playerPrefab.GetSiblingIndex());
         var playerClone_StickmanUpdater = playerClone.GetComponentInChildren<StickmanUpdater>(true);
-        playerClone_StickmanUpdater.stickmanName = WeaponPref.getCurrentActiveWeapon().nameInResource;
+        playerClone_StickmanUpdater.stickmanName = WeaponPref.getCurrentActiveWeapon().code;
         playerClone.GetComponentInChildren<DragConsoleController>(true).onDie.AddListener(onPlayerDie);
         playerClone_StickmanUpdater.onInitialized.AddListener(delegate
         {

@@ -12,13 +12,13 @@ public class OnlineSurvivalGameOverController : MonoBehaviour
     public static float totalCoin;
     void Start()
     {
-        setValue(OnlineSurvivalSceneController.instance.serverCommunicate.onlineTotalEndTheGame);
+        setValue(OnlineSurvivalSceneController.instance.serverCommunicate.survivalFinishInformation);
         Time.timeScale = 0;
     }
 
     public void setValue(FOnSurvival.SurvivalFinishInformation gameData)
     {
-        if (gameData.isWin)
+        if (gameData.isWinOverall)
         {
             title.text = "You win";
         }
@@ -29,10 +29,10 @@ public class OnlineSurvivalGameOverController : MonoBehaviour
 
         time.text = OnlineSurvivalSceneController.instance.countupView.text.text;
         playerName.text = FOnUsername.getUsername();
-        playerScore.text = gameData.totalTime.ToString();
-        playerHeadshot.text = gameData.headshot.ToString();
+        playerScore.text = gameData.totalAliveSecond.ToString();
+        playerHeadshot.text = gameData.totalHeadshot.ToString();
         competitorName.text = OnlineLoadingCommunicate.pairedInformation.competitorName;
-        competitorScore.text = gameData.competitorTotalTime.ToString();
+        competitorScore.text = gameData.competitorTotalAliveSecond.ToString();
         competitorHeadshot.text = gameData.competitorHeadshot.ToString();
 
         if (totalCoin <= 0)
