@@ -32,6 +32,7 @@ public class StartSceneController : MonoBehaviour
 
     public void twoPlayerButton()
     {
+        ArchievementList.instance.addPlayTwoPlayerModeArchievement(1);
         SceneManager.twoPlayer();
     }
 
