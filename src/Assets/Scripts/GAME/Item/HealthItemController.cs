@@ -9,7 +9,7 @@ public class HealthItemController : ItemInterface
         TriggerEnterExitCallback2D enterExit = gameObject.AddComponent<TriggerEnterExitCallback2D>();
         enterExit.affectToParent = true;
         enterExit.acceptTags = acceptTags;
-       enterExit.onTriggerEnter2D.AddListener(onHealthItemCollide);
+       enterExit.onTriggerEnter.AddListener(onHealthItemCollide);
 	}
 	
 	public void onHealthItemCollide(GameObject self,Collider2D other){

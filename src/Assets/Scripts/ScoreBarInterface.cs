@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ScoreBarInterface
+{
+    void initValue(int score);
+    void addScore(int amount, Vector2 pos);
+}
