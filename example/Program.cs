@@ -9,7 +9,6 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 
@@ -55,7 +54,7 @@ public static partial class Game
         foreach (Action register in prefabs) register();
         shownTexts = new Dictionary<string, string>();
         shownScene = null;
-        SceneManager.LoadScene(firstScene);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(firstScene);
         Host.Frame();
         return report();
     }
@@ -71,7 +70,7 @@ public static partial class Game
             {
                 case "click": click(find(path)); break;
                 case "drag": drag(find(path), num(words[2]), num(words[3]), num(words[4]), num(words[5])); break;
-                case "type": find(path).GetComponentInChildren<Text>().text = string.Join(" ", words.Skip(2)); Host.Frame(); break;
+                case "type": find(path).transform.GetComponentInChildren<Text>().text = string.Join(" ", words.Skip(2)); Host.Frame(); break;
                 case "wait": Host.Wait(num(words[1])); break;
                 case "hit": hit(find(path)); break;
                 case "show": return show(path);
@@ -124,8 +123,8 @@ public static partial class Game
     // press, move and release on the aiming console, at points relative to the console
     static void drag(GameObject console, float x1, float y1, float x2, float y2)
     {
-        DragConsoleController drag = console.GetComponentInChildren<DragConsoleController>();
-        if (drag == null) drag = console.GetComponentInParent<DragConsoleController>();
+        DragConsoleController drag = console.transform.GetComponentInChildren<DragConsoleController>();
+        if (drag == null) drag = console.transform.GetComponentInParent<DragConsoleController>();
         Vector3 at = console.transform.position;
         Host.mousePosition = at + new Vector3(x1, y1);
         drag.startDrag();
@@ -192,7 +191,7 @@ public static partial class Game
     static string report()
     {
         var lines = new List<string>();
-        string scene = SceneManager.GetActiveScene().name;
+        string scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
         if (scene != shownScene) lines.Add("scene: " + scene);
         shownScene = scene;
         Dictionary<string, string> now = texts();
