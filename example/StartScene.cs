@@ -1,0 +1,98 @@
+// Stands in for Unity's scene file StartScene.unity (the start menu, its settings panel and first-start
+// guide) and for the objects that live across scenes (PELSAREXGlobal, PurchaseInappHandler): the
+// objects, field values and button wiring that the start menu's scripts look up or call.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static partial class Game
+{
+    static void registerStartScene()
+    {
+        scenes["StartScene"] = buildStartScene;
+    }
+
+    // the objects that live across scenes (each keeps itself with DontDestroyOnLoad and a second copy
+    // destroys itself); PELSAREXGlobal is made first so that its Start runs before the others'
+    static void globals()
+    {
+        make<PELSAREXGlobal>("PELSAREXGlobal", null).url_ads = "";
+        make<PurchaseInappHandler>("PurchaseInappHandler", null);
+    }
+
+    static void buildStartScene()
+    {
+        globals();
+        make<Camera>("Main Camera", null);
+        make("SalePopupChecker", null, typeof(SalePopupChecker));
+        GameObject canvas = make("Canvas", null, typeof(Canvas), typeof(StartSceneController));
+        StartSceneController start = canvas.GetComponent<StartSceneController>();
+
+        // a text that UITextLanguageUpdate fills from the language file
+        Text text(string name, GameObject parent, string textID)
+        {
+            Text t = label(name, parent);
+            t.gameObject.AddComponent<UITextLanguageUpdate>().textID = textID;
+            return t;
+        }
+        GameObject button(string name, GameObject parent, string textID, UnityAction onClick, params System.Type[] more)
+        {
+            GameObject b = make(name, parent, new[] { typeof(Image), typeof(Button) }.Concat(more).ToArray());
+            if (textID != null) text("Text", b, textID);
+            if (onClick != null) b.GetComponent<Button>().onClick.AddListener(onClick);
+            return b;
+        }
+
+        // the menu: play (with the best score), two players, online, shop, rate, more games
+        GameObject play = button("SinglePlayer", canvas, "SSPlay", start.playButton);
+        play.transform.position = new Vector3(0, -100);
+        label("Score", play);
+        button("TwoPlayers", canvas, "SSTwoPlayers", start.twoPlayerButton);
+        button("Online", canvas, "SSOnline", start.onlinePlayButton);
+        button("Shop", canvas, "SSShop", start.shopCoinButton);
+        button("Rate", canvas, "SSRate", start.rateButton);
+        button("MoreGames", canvas, "SSMoreGames", start.moreGameButton);
+        label("Text", make("Coin", canvas, typeof(CoinController)));
+        button("Sound", canvas, null, null, typeof(SoundButtonController));
+        HandControlButton hand = make<HandControlButton>("Hand", canvas);
+        button("RightHand", hand.gameObject, "SettingsRightHand", () => hand.setLeftHand(true));
+        button("LeftHand", hand.gameObject, "SettingsLeftHand", () => hand.setLeftHand(false));
+        GameObject achievement = button("Achievement", canvas, "SSAchievements", null, typeof(AchievementButtonController));
+        achievement.GetComponent<Button>().onClick.AddListener(achievement.GetComponent<AchievementButtonController>().showAchievement);
+        make<Image>("HighLight", achievement);
+        GameObject sale = button("TodaySale", canvas, "SSTodaySale", null, typeof(TodaySaleButtonController));
+        sale.GetComponent<Button>().onClick.AddListener(sale.GetComponent<TodaySaleButtonController>().buttonClicked);
+        GameObject freeCoin = make("FreeCoin", canvas, typeof(TimeToDayEndController));
+        label("Time", freeCoin);
+        text("Text", freeCoin, "SSFreeCoins");
+
+        // the settings panel: it pauses the game while open
+        GameObject settings = make("Settings", canvas, typeof(PauseMenuController));
+        settings.SetActive(false);
+        button("SettingsButton", canvas, "SSSettings", () => settings.SetActive(true));
+        button("Close", settings, null, () => settings.SetActive(false));
+        GameObject music = make("Sound", settings, typeof(SettingMusicButton));
+        text("Text", music, "SettingsSound");
+        label("Text", button("ON", music, null, null), "On");
+        label("Text", button("OFF", music, null, null), "Off");
+        GameObject control = make("Hand", settings, typeof(SettingControlButton));
+        button("HandLeft", control, "SettingsLeftHand", null);
+        button("HandRight", control, "SettingsRightHand", null);
+        GameObject clear = button("ClearData", settings, "SettingsClearData", null, typeof(ClearPlayerPref));
+        clear.GetComponent<Button>().onClick.AddListener(clear.GetComponent<ClearPlayerPref>().clearPlayerPref);
+
+        // the first-start guide: tap play; its touch area lies over the play button
+        StartMenuGuideController guide = make<StartMenuGuideController>("Guide", canvas);
+        PlayButtonGuideController playGuide = make<PlayButtonGuideController>("PlayButtonGuide", guide.gameObject);
+        playGuide.gameObject.SetActive(false);
+        guide.playButtonGuide = playGuide;
+        playGuide.onGuideCompleted = new UnityEvent();
+        RectTransformTouch touch = playGuide.playTouchGuideButton = make<RectTransformTouch>("PlayTouch", playGuide.gameObject);
+        touch.transform.position = play.transform.position;
+        touch.onTouchDown = new UnityEvent();
+        touch.onClicked = new UnityEvent();
+        playGuide.playTouchGuideView = make("View", playGuide.gameObject).transform;
+        text("Text", playGuide.playTouchGuideView.gameObject, "GuideTapToPlay");
+    }
+}
