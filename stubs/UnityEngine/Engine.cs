@@ -77,6 +77,7 @@ namespace UnityEngine
             if (type == typeof(Transform) || type == typeof(RectTransform) && go.m_transform is RectTransform) return go.m_transform;
             if (type == typeof(RectTransform)) { ToRectTransform(go); return go.m_transform; }
             var c = (Component)Activator.CreateInstance(type, true);
+            if (type.Assembly != typeof(Engine).Assembly) FillNulls(c);
             go.Attach(c);
             Wake(c);
             return c;
@@ -417,6 +418,18 @@ namespace UnityEngine
         }
         static bool Element(Type e) => !e.IsArray && !IsList(e) && Serializable(e);
         internal static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+
+        // As Unity's serializer does, a serialized field left null gets its empty value: "", an empty
+        // array or list, a new UnityEvent or [Serializable] object.
+        static void FillNulls(object o)
+        {
+            foreach (var f in Fields(o.GetType()))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(o) != null || typeof(Object).IsAssignableFrom(t) || t.IsValueType || t.IsAbstract) continue;
+                f.SetValue(o, t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : CreateInstance(t));
+            }
+        }
 
         internal static object CreateInstance(Type t) =>
             t.IsValueType || t.GetConstructor(All & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null
