@@ -121,7 +121,8 @@ namespace UnityEngine
         public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
         public Component[] GetComponents(Type type) => m_gameObject.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        // The object itself is always searched, active or not (as Unity's documentation says); its children by includeInactive.
+        public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponent(typeof(T)) is T own ? own : GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public Component[] GetComponentsInChildren(Type t) => Engine.InChildren(m_gameObject, t, false).ToArray();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Engine.InChildren(m_gameObject, typeof(T), includeInactive).Cast<T>().ToArray();
