@@ -332,7 +332,7 @@ public class StickmanArcherController : MonoBehaviour
 
         if (targetAngle >= 0f && isShootable())
         {
-            StartCoroutine(_shot(targetAngle, velocity, target, anim[anim_shot].length * delayShot));
+            StartCoroutine(_shot(velocity, targetAngle, target, anim[anim_shot].length * delayShot));
 
             StartCoroutine(minusSuperArrow(anim[anim_shot].length));
 
