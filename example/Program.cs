@@ -139,12 +139,17 @@ public static partial class Game
         Host.Wait(0.2f);
     }
 
-    // the newest flying arrow hits the collider at the object, as Unity's physics would deliver it
+    // the newest flying arrow (or, when none flies, the next one shot within 5 s) hits the collider at the
+    // object, as Unity's physics would deliver it; the project's layer collision matrix keeps an arrow off its
+    // own side's stickmen (ArrowA off StickmanA, ArrowB off StickmanB)
     static void hit(GameObject target)
     {
         Collider2D collider = target.GetComponent<Collider2D>();
-        ArrowController arrow = UnityEngine.Object.FindObjectsOfType<ArrowController>()
-            .LastOrDefault(a => a.status == ArrowController.ArrowStatus.simulating);
+        string side = target.layer == LayerMask.NameToLayer("StickmanA") ? "ArrowA" : target.layer == LayerMask.NameToLayer("StickmanB") ? "ArrowB" : null;
+        Func<ArrowController> newest = () => UnityEngine.Object.FindObjectsOfType<ArrowController>()
+            .LastOrDefault(a => a.status == ArrowController.ArrowStatus.simulating && (side == null || a.gameObject.layer != LayerMask.NameToLayer(side)));
+        ArrowController arrow = newest();
+        for (int i = 0; i < 300 && collider != null && arrow == null; i++, arrow = newest()) Host.Frame();
         if (collider == null || arrow == null) throw new ArgumentException("no " + (collider == null ? "collider at " + target.name : "flying arrow"));
         Collider2D arrowCollider = arrow.GetComponent<Collider2D>();
         arrow.transform.position = target.transform.position;
