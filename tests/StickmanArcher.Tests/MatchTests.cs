@@ -1,0 +1,143 @@
+using UnityEngine;
+using Xunit;
+
+// The single-player match (PlayingScene, PlayingSceneRight): the player's shot, hits, items, save me and the game-over menu.
+public class MatchTests : GameTest
+{
+    const string Console = "Canvas/Player(Clone)/Console";
+    const string Enemy = "Canvas/Enemies/Enemy(Clone)/StickmanArcher(Clone)";
+    const string Player = "Canvas/Player(Clone)/Archer/StickmanArcher(Clone)";
+
+    static PlayingSceneController match => PlayingSceneController.instance;
+
+    static void play(string scene = "PlayingScene") { start(scene); run("wait 1"); }
+    static string text(string path) => find<UnityEngine.UI.Text>(path).text;
+
+    // a drag on the aiming console shoots to the right, and the arrow hits the target
+    static void shoot(string target) { run("drag " + Console + " 0 0 -200 0"); run("hit " + target); }
+
+    [Fact]
+    public void MatchRunsFromThePlayersShotToTheGameOverMenu()
+    {
+        play();
+        shoot(Enemy + "/Stickman/Body");
+        shoot(Enemy + "/Stickman/Head");
+        Assert.NotNull(GameObject.Find(Enemy + "/HeadshotTip(Clone)"));
+        run("wait 2.5");
+        Assert.Equal("1", text("Canvas/ScoreBar/Value"));
+        Assert.Equal(515, GamePref.getCoin());
+        Assert.Equal(2, System.Array.FindAll(Object.FindObjectsOfType<StickmanArcherCharacter>(), c => c.archer.alive).Length);   // the next enemy
+
+        run("hit " + Player + "/Stickman/Head");   // the enemy's arrows
+        run("hit " + Player + "/Stickman/Head");
+        Assert.False(match.playerAlive);
+        run("wait 2");
+        Assert.True(match.saveMeMenu.gameObject.activeSelf);
+        run("wait 10.5");
+        Assert.False(match.saveMeMenu.gameObject.activeSelf);
+        Assert.Equal("1", text("Canvas/GameOver/Param/Score/Value"));
+        Assert.Equal("1", text("Canvas/GameOver/Param/Best/Value"));
+        Assert.Equal("15", text("Canvas/GameOver/Param/Coin"));
+        Assert.Equal(1, GamePref.getScore());
+    }
+
+    [Fact]
+    public void AnArrowDamagesByItsPowerAndThreeTimesOnTheHead()
+    {
+        play();
+        StickmanArcherCharacter enemy = find<StickmanArcherCharacter>(Enemy);
+        shoot(Enemy + "/Stickman/Head");
+        Assert.Equal(100 - 3 * 30, enemy.health.currentHealth);
+        Assert.Null(GameObject.Find(Enemy + "/HeadshotTip(Clone)"));   // the tip only for a head shot that kills
+        shoot(Enemy + "/Stickman/Body");
+        Assert.False(enemy.archer.alive);
+        Assert.False(enemy.headshot);
+        Assert.Equal(10, Object.FindObjectOfType<CoinTakeController>().cost);
+    }
+
+    [Fact]
+    public void HealthStaysBetweenZeroAndItsMaximumAndDiesOnce()
+    {
+        play();
+        HealthController health = match.player.health;
+        int died = 0;
+        health.onDie.AddListener(() => died++);
+        health.addHealth(50);
+        Assert.Equal(100, health.currentHealth);
+        health.addHealth(-30);
+        Assert.Equal(70, health.currentHealth);
+        health.addHealth(-1000);
+        health.addHealth(-10);
+        health.addHealth(50);
+        Assert.Equal(0, health.currentHealth);
+        Assert.Equal(1, died);
+        Assert.False(match.player.archer.alive);
+    }
+
+    [Fact]
+    public void AnItemIsUsedFromItsCountThenForCoinsThenRefused()
+    {
+        play("PlayingSceneRight");
+        run("click Canvas/ItemPanel/shield");
+        Assert.Equal(0, ItemPref.getShieldItem());
+        Assert.Equal(500, GamePref.getCoin());
+        Assert.NotNull(match.player.GetComponentInChildren<ShieldController>());
+        run("wait 5.1");
+        run("click Canvas/ItemPanel/shield");
+        Assert.Equal(450, GamePref.getCoin());
+        Assert.NotNull(match.player.GetComponentInChildren<ShieldController>());
+        run("wait 5.1");
+        GamePref.addCoin(-440);
+        run("click Canvas/ItemPanel/shield");
+        Assert.Equal(10, GamePref.getCoin());
+        Assert.Null(match.player.GetComponentInChildren<ShieldController>());
+        Assert.NotNull(find<CoinController>("Canvas/Coin").GetComponent<iTween>());   // the coins shake
+    }
+
+    [Fact]
+    public void SaveMeRevivesForItsCoinsOnceThenTheGameIsOver()
+    {
+        play();
+        match.player.health.addHealth(-100);
+        run("wait 2");
+        run("click Canvas/SaveMe/Panel/CoinButton");
+        Assert.Equal(0, GamePref.getCoin());
+        Assert.True(match.playerAlive);
+        Assert.True(match.player.archer.alive);
+        Assert.NotNull(match.player.GetComponentInChildren<ShieldController>());
+        match.player.health.addHealth(-100);
+        run("wait 2");
+        Assert.False(match.saveMeMenu.gameObject.activeSelf);
+        Assert.True(match.gameOverMenu.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void SaveMeClosesIntoTheGameOverMenuWhenItsTimeRunsOut()
+    {
+        play();
+        match.player.health.addHealth(-100);
+        run("wait 2");
+        Assert.Equal("00:09", text("Canvas/SaveMe/Panel/Time/Value"));
+        run("wait 10.5");
+        Assert.False(match.saveMeMenu.gameObject.activeSelf);
+        Assert.True(match.gameOverMenu.gameObject.activeSelf);
+        Assert.Equal(500, GamePref.getCoin());
+    }
+
+    [Fact]
+    public void TheBestScoreOnlyRises()
+    {
+        play();
+        GamePref.updateScore(3);
+        match.resetGame();
+        run("wait 1");
+        match.player.health.addHealth(-100);
+        run("wait 2");
+        run("click Canvas/SaveMe/Panel/Close");
+        Assert.Equal("0", text("Canvas/GameOver/Param/Score/Value"));
+        Assert.Equal("3", text("Canvas/GameOver/Param/Best/Value"));
+        Assert.False(match.gameOverMenu.transform.Find("Firework").gameObject.activeSelf);
+        GamePref.updateScore(2);
+        Assert.Equal(3, GamePref.getScore());
+    }
+}
