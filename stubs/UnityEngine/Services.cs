@@ -376,7 +376,8 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 
-    // A local path or file:// URL reads that file; anything else has no network. Done at once.
+    // A local path or file:// URL reads that file (a relative path from the player's folder, beside the
+    // game, whatever the shell's current folder); anything else has no network. Done at once.
     public class WWW
     {
         public string text { get; } = "";
@@ -384,7 +385,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             if (url == null || url.Contains("://") && !url.StartsWith("file://")) { error = "no network"; return; }
-            try { text = System.IO.File.ReadAllText(url.StartsWith("file://") ? new Uri(url).LocalPath : url); }
+            try { text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, url.StartsWith("file://") ? new Uri(url).LocalPath : url)); }
             catch (Exception e) { error = e.Message; }
         }
         public void LoadImageIntoTexture(Texture2D texture) { }
