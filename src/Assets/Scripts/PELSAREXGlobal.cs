@@ -89,13 +89,12 @@ public class PELSAREXGlobal : MonoBehaviour
   public void calldownlinkgamemyad()
   {
     Application.OpenURL(myads[curtmyad].linkdownload);
+    FirebaseAnalytics.LogEvent("click down game " + myads[curtmyad].gamename);
 
     runmyad = false;
     iconlogoqagame.GetComponent<Animator>().Play("iconlogoqagameide");
     timerad = Time.unscaledTime;
     callrefreshmyad();
-
-    FirebaseAnalytics.LogEvent("click down game " + myads[curtmyad].gamename);
   }
 
   public void callhidemyad()
