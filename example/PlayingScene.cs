@@ -84,5 +84,6 @@ public static partial class Game
         button("Home", match.gameOverMenu.gameObject, match.toStartMenu);
         button("Replay", match.gameOverMenu.gameObject, match.resetGame);
         match.gameOverMenu.gameObject.SetActive(false);
+        matchExtras(canvas, match, panelButton);
     }
 }

@@ -17,7 +17,9 @@ public static partial class Game
     // destroys itself); PELSAREXGlobal is made first so that its Start runs before the others'
     static void globals()
     {
-        make<PELSAREXGlobal>("PELSAREXGlobal", null).url_ads = "";
+        PELSAREXGlobal promotion = make<PELSAREXGlobal>("PELSAREXGlobal", null);
+        promotion.url_ads = "promo.json";
+        promotion.iconlogoqagame = promotionIcon(promotion);
         make<PurchaseInappHandler>("PurchaseInappHandler", null);
     }
 
@@ -81,6 +83,7 @@ public static partial class Game
         button("HandRight", control, "SettingsRightHand", null);
         GameObject clear = button("ClearData", settings, "SettingsClearData", null, typeof(ClearPlayerPref));
         clear.GetComponent<Button>().onClick.AddListener(clear.GetComponent<ClearPlayerPref>().clearPlayerPref);
+        guideButton(settings);
 
         // the first-start guide: tap play; its touch area lies over the play button
         StartMenuGuideController guide = make<StartMenuGuideController>("Guide", canvas);
