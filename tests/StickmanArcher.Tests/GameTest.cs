@@ -20,5 +20,12 @@ public abstract class GameTest : IDisposable
 
     protected static string start(string scene = "StartScene") { return Game.start(scene); }
     protected static string run(string command) { return Game.run(command); }
+    // a player who has seen the gameplay guide, which a first match plays
+    protected static void guideSeen()
+    {
+        UnityEngine.StandIn.Host.Reset();
+        foreach (GameBooleanPreference step in new[] { GuidePref.GuideAimingAction, GuidePref.GuideBoomAction, GuidePref.GuideAimingItem }) step.setValue(true);
+    }
+
     protected static T find<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
 }

@@ -10,7 +10,7 @@ public class MatchTests : GameTest
 
     static PlayingSceneController match => PlayingSceneController.instance;
 
-    static void play(string scene = "PlayingScene") { start(scene); run("wait 1"); }
+    static void play(string scene = "PlayingScene") { guideSeen(); start(scene); run("wait 1"); }
     static string text(string path) => find<UnityEngine.UI.Text>(path).text;
 
     // a drag on the aiming console shoots to the right, and the arrow hits the target
