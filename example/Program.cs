@@ -176,10 +176,18 @@ public static partial class Game
     {
         var found = new Dictionary<string, string>();
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
-            found[pathOf(text.transform)] = text.text;
+            found[unique(found, pathOf(text.transform))] = text.text;
         foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
-            found[pathOf(label.transform)] = label.text;
+            found[unique(found, pathOf(label.transform))] = label.text;
         return found;
+    }
+
+    // copies of one object (a list's items) share a path: the second shows as "PATH #2", and so on
+    static string unique(Dictionary<string, string> found, string path)
+    {
+        string key = path;
+        for (int n = 2; found.ContainsKey(key); n++) key = path + " #" + n;
+        return key;
     }
 
     public static string pathOf(Transform t)
