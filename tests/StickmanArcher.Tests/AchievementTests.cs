@@ -16,7 +16,7 @@ public class AchievementTests : GameTest
     static bool highlighted() => GameObject.Find("Canvas/Achievement/HighLight") != null;
 
     [Fact]
-    public void KillsAndAnItemUsedShowInThePopupAndAClaimPaysOnceAndClearsTheHighlight()
+    public void KillsAndAnItemUsedShowInThePopupAndAClaimPaysAndClearsTheHighlight()
     {
         start();
         Assert.False(highlighted());
@@ -29,7 +29,8 @@ public class AchievementTests : GameTest
         AchievementItemController[] items = shownItems();
         Assert.Equal(7, items.Length);
         Assert.Equal(new[] { "Kill 50 enemies", "Make 30 headshots", "Beat your best score 2 times", "Use 10 items",
-            "Play 5 two-player matches", "Kill 30 enemies with the Archer", "Buy coins in the shop" }, items.Select(i => text(i, "Description")));
+            "Play 5 two-player matches", "Kill 30 enemies with the " + WeaponPref.propertyList[list.AchievementWeaponKillEnemy()].name,
+            "Buy coins in the shop" }, items.Select(i => text(i, "Description")));
         Assert.Equal("<color=\"#00ffff\">50</color>/50", text(items[0], "Count/Text"));
         Assert.Equal("<color=\"#00ffff\">1</color>/10", text(items[3], "Count/Text"));
         Assert.Equal(0.1f, items[3].transform.Find("Count/Process/Top").GetComponent<Image>().fillAmount, 3);
@@ -120,5 +121,23 @@ public class AchievementTests : GameTest
         foreach (var p in WeaponPref.propertyList) p.buy(true);
         chosen = Enumerable.Range(0, 60).Select(i => { weapon.resetArchievement(); return list.AchievementWeaponKillEnemy(); }).Distinct().OrderBy(i => i);
         Assert.Equal(Enumerable.Range(0, 10), chosen);
+    }
+
+    [Fact]
+    public void AKillInAMatchCountsForTheDaysWeaponOnlyWhenShotWithIt()
+    {
+        const string enemy = "Canvas/Enemies/Enemy(Clone)/StickmanArcher(Clone)/Stickman/Head";
+        void kill() { for (int i = 0; i < 2; i++) { run("drag Canvas/Player(Clone)/Console 0 0 -200 0"); run("hit " + enemy); } run("wait 2.5"); }
+        var weapon = (UseWeaponKillEnemyArchievement)info("UseWeaponKillEnemyArchievement30").achievement;
+        start("PlayingScene");
+        run("wait 1");
+        weapon.weaponID.setValue(1); // the axe; the player holds the archer
+        kill();
+        Assert.Equal(0, weapon.value.getValue());
+        weapon.weaponID.setValue(0);
+        kill();
+        Assert.Equal(1, weapon.value.getValue());
+        Assert.Equal(2, info("KillEnemyArchievement50").achievement.value.getValue());
+        Assert.Equal(2, info("HeadshotArchievement30").achievement.value.getValue());
     }
 }
