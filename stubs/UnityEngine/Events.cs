@@ -1,9 +1,12 @@
 // The plain stand-in of Unity's engine (part Events): UnityEvent and UnityAction.
 // Listeners added while the host builds a scene or an asset (Host.Build/Host.Asset) are persistent, as the
 // editor's are: Instantiate copies them (re-bound to the copy when their target is inside the copied
-// hierarchy) and RemoveListener/RemoveAllListeners leave them. Listeners added at run time are not copied.
+// hierarchy, or, for a lambda, when the objects it captures are) and RemoveListener/RemoveAllListeners leave
+// them. Listeners added at run time are not copied.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine.Events
 {
@@ -39,7 +42,23 @@ namespace UnityEngine.Events
                 Delegate d = c.d;
                 if (d.Target is Object t && map(t) is Object n && !ReferenceEquals(n, t))
                     d = Delegate.CreateDelegate(d.GetType(), n, d.Method);
+                else if (d.Target != null && d.Target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
+                    d = Delegate.CreateDelegate(d.GetType(), Closure(d.Target, map), d.Method);
                 copy.calls.Add(new Call { d = d, persistent = true });
+            }
+            return copy;
+        }
+
+        // A lambda stands for a persistent call with an argument (a method of an object, given an object):
+        // its captured objects are re-pointed at their copies too.
+        static object Closure(object closure, Func<Object, Object> map)
+        {
+            object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(closure, null);
+            foreach (FieldInfo f in closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                object v = f.GetValue(closure);
+                if (v is Object o) f.SetValue(copy, map(o));
+                else if (v != null && v.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false)) f.SetValue(copy, Closure(v, map));
             }
             return copy;
         }
