@@ -76,7 +76,7 @@ public static class ShopItemPackagesPref
                 pakagePrefab = "Pakage_4kCoin10Health15SuperDamage",
                 title = GameLanguage.getText("PackageItemAndCoin") + " 1",
                 description ="Combo: 4000 Coins + 10 Health item + 15 Superdamage item",
-                items  = new string[]{  "Pack10HealthItem","PackCoinItem","Pack15HealthItem"}
+                items  = new string[]{  "Pack10HealthItem","PackCoinItem","Pack15SuperDamageItem"}
             },
             new ItemPackageInfo() {
                 pakagePrefab = "Pakage_4kCoin15SuperDamage15Shield",
