@@ -14,7 +14,7 @@ public class ItemShopController : MonoBehaviour {
 
 	public void buyShield(){
 		if (GamePref.getCoin () >= shieldPrice) {
-			GamePref.addShield (1);
+			ItemPref.addShieldItem (1);
 			GamePref.addCoin (-shieldPrice);
 			updateCoinUI ();
 		} else {
@@ -24,7 +24,7 @@ public class ItemShopController : MonoBehaviour {
 
 	public void buyHealth(){
 		if (GamePref.getCoin () >= healthPrice) {
-			GamePref.addHealth (1);
+			ItemPref.addHealthItem (1);
 			GamePref.addCoin (-healthPrice);
 			updateCoinUI ();
 		} else {
@@ -34,7 +34,7 @@ public class ItemShopController : MonoBehaviour {
 
 	public void buyFreeze(){
 		if (GamePref.getCoin () >= freezePrice) {
-			GamePref.addFreeze (1);
+			ItemPref.addFreezeItem (1);
 			GamePref.addCoin (-freezePrice);
 			updateCoinUI ();
 		} else {
@@ -44,7 +44,7 @@ public class ItemShopController : MonoBehaviour {
 
 	public void buySA(){
 		if (GamePref.getCoin () >= superArrowPrice) {
-			GamePref.addSA (1);
+			ItemPref.addSuperDamageItem (1);
 			GamePref.addCoin (-superArrowPrice);
 			updateCoinUI ();
 		} else {
