@@ -84,12 +84,16 @@ public class ShopTests : GameTest
         foreach (string item in new[] { "Shield", "Health", "Freeze", "SuperDamage" })
             run("click " + shop + "Items/" + item);
         Assert.Equal(300, GamePref.getCoin());
-        Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { GamePref.getShield(), GamePref.getHealth(), GamePref.getFreeze(), GamePref.getSA() });
+        Assert.Equal(new[] { 2, 2, 2, 2 }, new[] { ItemPref.getShieldItem(), ItemPref.getHealthItem(), ItemPref.getFreezeItem(), ItemPref.getSuperDamageItem() });
 
         GamePref.addCoin(-260);
         run("click " + shop + "Items/Shield");
-        Assert.Equal(new[] { 40, 1 }, new[] { GamePref.getCoin(), GamePref.getShield() });
+        Assert.Equal(new[] { 40, 2 }, new[] { GamePref.getCoin(), ItemPref.getShieldItem() });
         Assert.NotNull(find<iTween>("Canvas/Coin"));
+
+        run("click " + shop + "Close");
+        run("click Canvas/SinglePlayer");
+        Assert.Equal("2", text("Canvas/ItemPanel/shield/Number"));
     }
 
     [Fact]
