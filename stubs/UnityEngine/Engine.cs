@@ -472,6 +472,8 @@ namespace UnityEngine
         // ---- reset ----
         internal static void Reset()
         {
+            // as when the player quits: the live objects get OnDisable and OnDestroy
+            foreach (var g in gameObjects.Where(g => g.m_transform.m_parent == null).ToArray()) DestroyNow(g);
             foreach (var g in gameObjects.Concat(assets))
             {
                 g.destroyed = true;

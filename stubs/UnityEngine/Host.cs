@@ -50,7 +50,8 @@ namespace UnityEngine.StandIn
             for (int n = (int)Math.Ceiling(seconds * 60 - 1e-3); n > 0; n--) Frame(1f / 60f);
         }
 
-        // Destroys every object (kept ones too, without messages), clears prefabs, coroutines, time, input and
+        // Destroys every object (kept ones too: the live ones get OnDisable and OnDestroy, as when the player
+        // quits), clears prefabs, coroutines, time, input and
         // the engine's static state; PlayerPrefs reloads from its file.
         public static void Reset()
         {

@@ -14,12 +14,11 @@ public class ShopTests : GameTest
     const string shop = "Canvas/ShopCoins(Clone)/Panels/";
     readonly string answer = Path.Combine(Path.GetTempPath(), "studio-" + Guid.NewGuid() + ".json");
 
-    // A new run of the game starts without the statics an earlier test's run left: the packages' prices
-    // and sales (asked of the studio's server once a run) and the billing callbacks of destroyed handlers.
+    // A new run of the game starts without the packages' prices and sales that an earlier test's run
+    // asked of the studio's server (once a run).
     public ShopTests()
     {
         typeof(ShopPackageFunction).GetField("_packageInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        foreach (FieldInfo e in typeof(OpenIABEventManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) e.SetValue(null, null);
     }
 
     static string text(string path) { return find<Text>(path).text; }
