@@ -18,12 +18,9 @@ public static partial class Game
         scenes["Survival"] = buildSurvival;
     }
 
-    static GameObject onlineButton(string name, GameObject parent, UnityAction onClick, string text = null)
+    static void onlineButton(string name, GameObject parent, UnityAction onClick)
     {
-        Button b = make<Button>(name, parent, typeof(Image));
-        b.onClick.AddListener(onClick);
-        if (text != null) label("Text", b.gameObject, text);
-        return b.gameObject;
+        make<Button>(name, parent, typeof(Image)).onClick.AddListener(onClick);
     }
 
     static void buildSelectPlayMode()
@@ -36,13 +33,13 @@ public static partial class Game
         // the name popup (first visit), the modes, the bets
         OnlineSelectNameController name = scene.selectNameView = make<OnlineSelectNameController>("SelectName", canvas);
         name.inputField = make<Text>("Input", name.gameObject, typeof(InputField));
-        onlineButton("OK", name.gameObject, name.OK, "OK");
+        onlineButton("OK", name.gameObject, name.OK);
         OnlineSelectModeController mode = scene.selectModeView = make<OnlineSelectModeController>("SelectMode", canvas);
-        onlineButton("Countdown", mode.gameObject, mode.Countdown, "Countdown");
-        onlineButton("Survival", mode.gameObject, mode.Survival, "Survival");
+        onlineButton("Countdown", mode.gameObject, mode.Countdown);
+        onlineButton("Survival", mode.gameObject, mode.Survival);
         OnlineSelectBetController bet = mode.selectBetView = make<OnlineSelectBetController>("SelectBet", canvas);
-        onlineButton("Single", bet.gameObject, bet.singleButton, "Single 1000");
-        onlineButton("AllIn", bet.gameObject, bet.allinButton, "All-in");
+        onlineButton("Single", bet.gameObject, bet.singleButton);
+        onlineButton("AllIn", bet.gameObject, bet.allinButton);
 
         // the player's record
         OnlinePlayerRecordController r = scene.playerRecord = make<OnlinePlayerRecordController>("PlayerRecord", canvas);
@@ -74,10 +71,9 @@ public static partial class Game
         make<Camera>("Main Camera", null);
         GameObject canvas = make("Canvas", null, typeof(Canvas));
         OnlineLoadingSceneController loading = make<OnlineLoadingSceneController>("OnlineLoadingSceneController", null, typeof(OnlineLoadingCommunicate));
-        label("Searching", canvas, "Searching for a competitor...");
         loading.playerPrefab = matchPlayer(canvas, "Player", -450, -400);
         onlineEnemies(canvas).onAStickmanDie.AddListener(() => loading.addScore(1));
-        onlineButton("Cancel", canvas, loading.backButton, "Cancel");
+        onlineButton("Cancel", canvas, loading.backButton);
     }
 
     static void buildCountdown()

@@ -32,7 +32,7 @@ public class OnlineTests : GameTest
     [Fact]
     public void CountdownFromAllInToGameOver()
     {
-        Assert.Contains("Canvas/SelectName/OK", selectMode(500, null));
+        Assert.Contains("Canvas/SelectName/Input: ", selectMode(500, null));
         run("click Canvas/SelectName/OK");   // no name yet: refused
         Assert.False(GameObject.Find("Canvas/SelectMode"));
         run("type Canvas/SelectName/Input Robin");
