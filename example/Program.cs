@@ -35,6 +35,7 @@ public static partial class Game
         while ((line = Console.ReadLine()) != null)
         {
             if (line.Trim().Length == 0) continue;
+            if (Console.IsInputRedirected) Console.WriteLine("> " + line);
             Console.Write(run(line));
         }
     }
