@@ -17,14 +17,6 @@ public static partial class Game
         prefabs.Add(() => Host.RegisterPrefab("Rate Me", Host.Asset(rateMePrefab)));
     }
 
-    // a text that UITextLanguageUpdate fills from the language file
-    static Text languageText(string name, GameObject parent, string textID)
-    {
-        Text text = label(name, parent);
-        text.gameObject.AddComponent<UITextLanguageUpdate>().textID = textID;
-        return text;
-    }
-
     static GameObject textButton(string name, GameObject parent, string textID, UnityAction onClick)
     {
         GameObject button = make(name, parent, typeof(Image), typeof(Button));
