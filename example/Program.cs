@@ -44,6 +44,7 @@ public static partial class Game
     public static string start(string firstScene = "StartScene")
     {
         Host.Reset();
+        Host.online = true;
         Host.output = output.Add;
         Host.sceneNames = scenes.Keys.ToArray();
         Host.sceneBuilder = name =>

@@ -72,6 +72,10 @@ namespace UnityEngine.StandIn
         public static bool mouseDown, mouseUp, escapeDown;
         public static Touch[] touches = new Touch[0];
 
+        // The device's network: off, a web address answers WWW with "no network"; on, with an empty page
+        // (nothing is fetched from outside).
+        public static bool online;
+
         // Debug.Log/LogError/print write "log: ...", Application.OpenURL "open: URL", a script's exception
         // "exception: Type: message (in Script.Method)".
         public static Action<string> output = Console.WriteLine;

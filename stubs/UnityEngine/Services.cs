@@ -384,7 +384,7 @@ namespace UnityEngine
         public string error { get; }
         public WWW(string url)
         {
-            if (url == null || url.Contains("://") && !url.StartsWith("file://")) { error = "no network"; return; }
+            if (url == null || url.Contains("://") && !url.StartsWith("file://")) { error = url != null && Host.online ? null : "no network"; return; }
             try { text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, url.StartsWith("file://") ? new Uri(url).LocalPath : url)); }
             catch (Exception e) { error = e.Message; }
         }

@@ -112,6 +112,19 @@ public class MatchTests : GameTest
     }
 
     [Fact]
+    public void SaveMeRevivesByARewardedVideoWithoutTakingCoins()
+    {
+        play();
+        match.player.health.addHealth(-100);
+        run("wait 2");
+        Assert.Contains("ad: rewarded video watched", run("click Canvas/SaveMe/Panel/VideoButton"));
+        Assert.True(match.player.archer.alive);
+        run("wait 1.5");
+        Assert.False(match.saveMeMenu.gameObject.activeSelf);
+        Assert.Equal(500, GamePref.getCoin());
+    }
+
+    [Fact]
     public void SaveMeClosesIntoTheGameOverMenuWhenItsTimeRunsOut()
     {
         play();
