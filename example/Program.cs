@@ -83,6 +83,10 @@ public static partial class Game
         {
             output.Add(e.Message);
         }
+        catch (Exception e)
+        {
+            output.Add("exception: " + e.GetType().Name + ": " + e.Message);   // as Unity logs a script's exception
+        }
         return report();
     }
 
