@@ -5,7 +5,6 @@
 // The studio's cross-promotion JSON is example/promo.json, shipped beside the example with its blank icon.
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 
@@ -15,14 +14,6 @@ public static partial class Game
     {
         prefabs.Add(() => Host.RegisterPrefab("VideoReward", Host.Asset(videoRewardPrefab)));
         prefabs.Add(() => Host.RegisterPrefab("Rate Me", Host.Asset(rateMePrefab)));
-    }
-
-    static GameObject textButton(string name, GameObject parent, string textID, UnityAction onClick)
-    {
-        GameObject button = make(name, parent, typeof(Image), typeof(Button));
-        button.GetComponent<Button>().onClick.AddListener(onClick);
-        languageText("Text", button, textID);
-        return button;
     }
 
     // the reward after a watched video: two of the four items and the coins, collected at once
@@ -36,7 +27,7 @@ public static partial class Game
         reward.coinItem.coin = label("Value", reward.coinItem.gameObject);
         reward.itemsInfo = new[] { "health", "super damage", "shield", "freeze" }
             .Select(item => new VideoRewardController.ItemInfo { name = item }).ToArray();
-        textButton("Collect", reward.gameObject, "VideoRewardCollect", reward.collectButton);
+        button("Collect", reward.gameObject, "VideoRewardCollect", reward.collectButton);
         return reward.gameObject;
     }
 
@@ -53,9 +44,9 @@ public static partial class Game
         // (its root is RateMe: the host's commands take a path without spaces)
         RateMeController rate = make<RateMeController>("RateMe", null, typeof(Popup));
         languageText("Title", rate.gameObject, "RateMeTitle");
-        textButton("Rate", rate.gameObject, "RateMeRate", rate.rate);
-        textButton("Later", rate.gameObject, "RateMeLater", rate.later);
-        textButton("Never", rate.gameObject, "RateMeNever", rate.never);
+        button("Rate", rate.gameObject, "RateMeRate", rate.rate);
+        button("Later", rate.gameObject, "RateMeLater", rate.later);
+        button("Never", rate.gameObject, "RateMeNever", rate.never);
         return rate.gameObject;
     }
 
@@ -74,7 +65,7 @@ public static partial class Game
     // the settings panel's button that plays the gameplay guide again
     static void guideButton(GameObject settings)
     {
-        GuideButton guide = textButton("Guide", settings, "SettingsGuide", null).AddComponent<GuideButton>();
+        GuideButton guide = button("Guide", settings, "SettingsGuide", null).AddComponent<GuideButton>();
         guide.GetComponent<Button>().onClick.AddListener(guide.startGuide);
     }
 

@@ -18,28 +18,23 @@ public static partial class Game
         scenes["Survival"] = buildSurvival;
     }
 
-    static void onlineButton(string name, GameObject parent, UnityAction onClick)
-    {
-        make<Button>(name, parent, typeof(Image)).onClick.AddListener(onClick);
-    }
-
     static void buildSelectPlayMode()
     {
         make<Camera>("Main Camera", null);
         OnlineSelectPlayModeSceneController scene = make<OnlineSelectPlayModeSceneController>("Canvas", null, typeof(Canvas));
         GameObject canvas = scene.gameObject;
-        onlineButton("Back", canvas, scene.backButton);
+        button("Back", canvas, null, scene.backButton);
 
         // the name popup (first visit), the modes, the bets
         OnlineSelectNameController name = scene.selectNameView = make<OnlineSelectNameController>("SelectName", canvas);
         name.inputField = make<Text>("Input", name.gameObject, typeof(InputField));
-        onlineButton("OK", name.gameObject, name.OK);
+        button("OK", name.gameObject, null, name.OK);
         OnlineSelectModeController mode = scene.selectModeView = make<OnlineSelectModeController>("SelectMode", canvas);
-        onlineButton("Countdown", mode.gameObject, mode.Countdown);
-        onlineButton("Survival", mode.gameObject, mode.Survival);
+        button("Countdown", mode.gameObject, null, mode.Countdown);
+        button("Survival", mode.gameObject, null, mode.Survival);
         OnlineSelectBetController bet = mode.selectBetView = make<OnlineSelectBetController>("SelectBet", canvas);
-        onlineButton("Single", bet.gameObject, bet.singleButton);
-        onlineButton("AllIn", bet.gameObject, bet.allinButton);
+        button("Single", bet.gameObject, null, bet.singleButton);
+        button("AllIn", bet.gameObject, null, bet.allinButton);
 
         // the player's record
         OnlinePlayerRecordController r = scene.playerRecord = make<OnlinePlayerRecordController>("PlayerRecord", canvas);
@@ -73,7 +68,7 @@ public static partial class Game
         OnlineLoadingSceneController loading = make<OnlineLoadingSceneController>("OnlineLoadingSceneController", null, typeof(OnlineLoadingCommunicate));
         loading.playerPrefab = matchPlayer(canvas, "Player", -450, -400);
         onlineEnemies(canvas).onAStickmanDie.AddListener(() => loading.addScore(1));
-        onlineButton("Cancel", canvas, loading.backButton);
+        button("Cancel", canvas, null, loading.backButton);
     }
 
     static void buildCountdown()
@@ -144,8 +139,8 @@ public static partial class Game
         Text t(string name) => label(name, menu);
         var texts = (t("Title"), t("Time"), t("PlayerName"), t("PlayerScore"), t("PlayerHeadshot"), t("CompetitorName"),
             t("CompetitorScore"), t("CompetitorHeadshot"), label("Value", make("BetCoin", menu)));
-        onlineButton("Replay", menu, replay);
-        onlineButton("Home", menu, home);
+        button("Replay", menu, null, replay);
+        button("Home", menu, null, home);
         return texts;
     }
 

@@ -1,7 +1,6 @@
 // Stands in for Unity's scene files PlayingScene.unity and PlayingSceneRight.unity (the single-player match; the
 // right-hand one has the aiming console on the right): the objects, field values and wiring that the match's
 // scripts look up or call (the player and the enemies' spawner are in Prefabs.cs, shared with other matches).
-using System;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -17,13 +16,6 @@ public static partial class Game
     // the screen is 1280 x 720 around (0, 0): the player on the left, the enemies on the right
     static void buildPlayingScene(float consoleX)
     {
-        GameObject button(string name, GameObject parent, UnityAction onClick, params Type[] more)
-        {
-            GameObject b = make(name, parent, typeof(Image), typeof(Button));
-            foreach (Type type in more) b.AddComponent(type);
-            if (onClick != null) b.GetComponent<Button>().onClick.AddListener(onClick);
-            return b;
-        }
         globals();
         make<Camera>("Main Camera", null);
         GameObject canvas = rectSize(make<Canvas>("Canvas", null), 1280, 720).gameObject;
@@ -56,12 +48,12 @@ public static partial class Game
             ("health", "health", panel.touchedHealth), ("freeze", "freeze", panel.touchedFreeze), ("superarrow", "superdamage", panel.touchedSA) };
         foreach (var item in panelItems)
         {
-            GameObject b = button(item.name, panel.gameObject, item.use, typeof(ItemNumberCountController));
+            GameObject b = button(item.name, panel.gameObject, null, item.use, typeof(ItemNumberCountController));
             b.GetComponent<ItemNumberCountController>().type = item.type;
             label("PriceLayout", b, "50");
             label("Number", b);
         }
-        ItemPanelButton panelButton = button("ItemPanelButton", canvas, null, typeof(ItemPanelButton)).GetComponent<ItemPanelButton>();
+        ItemPanelButton panelButton = button("ItemPanelButton", canvas, null, null, typeof(ItemPanelButton)).GetComponent<ItemPanelButton>();
         panelButton.panel = panel;
         panelButton.GetComponent<Button>().onClick.AddListener(panelButton.switchPanel);
 
@@ -69,9 +61,9 @@ public static partial class Game
         match.saveMeMenu = make<SaveMeMenuController>("SaveMe", canvas, typeof(Animator));
         GameObject saveMe = make("Panel", match.saveMeMenu.gameObject);
         label("Value", make("Time", saveMe));
-        button("VideoButton", saveMe, match.saveMeMenu.buyByAds);
-        label("Text", button("CoinButton", saveMe, match.saveMeMenu.buyByCoin), "500");
-        button("Close", saveMe, match.saveMeMenu.closeMenu);
+        button("VideoButton", saveMe, null, match.saveMeMenu.buyByAds);
+        label("Text", button("CoinButton", saveMe, null, match.saveMeMenu.buyByCoin), "500");
+        button("Close", saveMe, null, match.saveMeMenu.closeMenu);
         match.saveMeMenu.gameObject.SetActive(false);
 
         // game over: score, best and the coins of this match; home or play again
@@ -81,8 +73,8 @@ public static partial class Game
         label("Value", make("Best", param));
         label("Coin", param);
         make("Firework", match.gameOverMenu.gameObject).SetActive(false);
-        button("Home", match.gameOverMenu.gameObject, match.toStartMenu);
-        button("Replay", match.gameOverMenu.gameObject, match.resetGame);
+        button("Home", match.gameOverMenu.gameObject, null, match.toStartMenu);
+        button("Replay", match.gameOverMenu.gameObject, null, match.resetGame);
         match.gameOverMenu.gameObject.SetActive(false);
         matchExtras(canvas, match, panelButton);
     }

@@ -8,6 +8,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -245,5 +246,22 @@ public static partial class Game
         Text label = make<Text>(name, parent);
         label.text = text;
         return label;
+    }
+
+    // a text that UITextLanguageUpdate fills from the language file
+    public static Text languageText(string name, GameObject parent, string textID)
+    {
+        Text text = label(name, parent);
+        text.gameObject.AddComponent<UITextLanguageUpdate>().textID = textID;
+        return text;
+    }
+
+    // a button (with its language text when it has one) that calls onClick
+    public static GameObject button(string name, GameObject parent, string textID, UnityAction onClick, params Type[] more)
+    {
+        GameObject b = make(name, parent, new[] { typeof(Image), typeof(Button) }.Concat(more).ToArray());
+        if (textID != null) languageText("Text", b, textID);
+        if (onClick != null) b.GetComponent<Button>().onClick.AddListener(onClick);
+        return b;
     }
 }

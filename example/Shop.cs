@@ -27,14 +27,6 @@ public static partial class Game
         }
     }
 
-    // a text that UITextLanguageUpdate fills from the language file
-    static Text languageText(string name, GameObject parent, string textID)
-    {
-        Text text = label(name, parent);
-        text.gameObject.AddComponent<UITextLanguageUpdate>().textID = textID;
-        return text;
-    }
-
     static GameObject shopCoins()
     {
         GameObject shop = make("ShopCoins", null, typeof(Animator), typeof(AudioSource)), panels = make("Panels", shop);

@@ -1,7 +1,6 @@
 // Stands in for Unity's scene file StartScene.unity (the start menu, its settings panel and first-start
 // guide) and for the objects that live across scenes (PELSAREXGlobal, PurchaseInappHandler): the
 // objects, field values and button wiring that the start menu's scripts look up or call.
-using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -31,21 +30,6 @@ public static partial class Game
         GameObject canvas = make("Canvas", null, typeof(Canvas), typeof(StartSceneController));
         StartSceneController start = canvas.GetComponent<StartSceneController>();
 
-        // a text that UITextLanguageUpdate fills from the language file
-        Text text(string name, GameObject parent, string textID)
-        {
-            Text t = label(name, parent);
-            t.gameObject.AddComponent<UITextLanguageUpdate>().textID = textID;
-            return t;
-        }
-        GameObject button(string name, GameObject parent, string textID, UnityAction onClick, params System.Type[] more)
-        {
-            GameObject b = make(name, parent, new[] { typeof(Image), typeof(Button) }.Concat(more).ToArray());
-            if (textID != null) text("Text", b, textID);
-            if (onClick != null) b.GetComponent<Button>().onClick.AddListener(onClick);
-            return b;
-        }
-
         // the menu: play (with the best score), two players, online, shop, rate, more games
         GameObject play = button("SinglePlayer", canvas, "SSPlay", start.playButton);
         play.transform.position = new Vector3(0, -100);
@@ -67,7 +51,7 @@ public static partial class Game
         sale.GetComponent<Button>().onClick.AddListener(sale.GetComponent<TodaySaleButtonController>().buttonClicked);
         GameObject freeCoin = make("FreeCoin", canvas, typeof(TimeToDayEndController));
         label("Time", freeCoin);
-        text("Text", freeCoin, "SSFreeCoins");
+        languageText("Text", freeCoin, "SSFreeCoins");
 
         // the settings panel: it pauses the game while open
         GameObject settings = make("Settings", canvas, typeof(PauseMenuController));
@@ -75,7 +59,7 @@ public static partial class Game
         button("SettingsButton", canvas, "SSSettings", () => settings.SetActive(true));
         button("Close", settings, null, () => settings.SetActive(false));
         GameObject music = make("Sound", settings, typeof(SettingMusicButton));
-        text("Text", music, "SettingsSound");
+        languageText("Text", music, "SettingsSound");
         label("Text", button("ON", music, null, null), "On");
         label("Text", button("OFF", music, null, null), "Off");
         GameObject control = make("Hand", settings, typeof(SettingControlButton));
@@ -96,6 +80,6 @@ public static partial class Game
         touch.onTouchDown = new UnityEvent();
         touch.onClicked = new UnityEvent();
         playGuide.playTouchGuideView = make("View", playGuide.gameObject).transform;
-        text("Text", playGuide.playTouchGuideView.gameObject, "GuideTapToPlay");
+        languageText("Text", playGuide.playTouchGuideView.gameObject, "GuideTapToPlay");
     }
 }
