@@ -2,7 +2,6 @@
 // guide) and for the objects that live across scenes (PELSAREXGlobal, PurchaseInappHandler): the
 // objects, field values and button wiring that the start menu's scripts look up or call.
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Game
@@ -74,11 +73,8 @@ public static partial class Game
         PlayButtonGuideController playGuide = make<PlayButtonGuideController>("PlayButtonGuide", guide.gameObject);
         playGuide.gameObject.SetActive(false);
         guide.playButtonGuide = playGuide;
-        playGuide.onGuideCompleted = new UnityEvent();
         RectTransformTouch touch = playGuide.playTouchGuideButton = make<RectTransformTouch>("PlayTouch", playGuide.gameObject);
         touch.transform.position = play.transform.position;
-        touch.onTouchDown = new UnityEvent();
-        touch.onClicked = new UnityEvent();
         playGuide.playTouchGuideView = make("View", playGuide.gameObject).transform;
         languageText("Text", playGuide.playTouchGuideView.gameObject, "GuideTapToPlay");
     }
