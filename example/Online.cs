@@ -121,14 +121,11 @@ public static partial class Game
         return canvas;
     }
 
-    // the enemies' spawner (they drop no coins online) and the two places it splits into at 20 kills
+    // the enemies' spawner (they drop no coins online; it splits in two at 20 kills)
     static AutomaticSpawnController onlineEnemies(GameObject canvas)
     {
         AutomaticSpawnController spawner = enemySpawner(canvas, 420, -120);
         spawner.GetComponentInChildren<StickmanUpdater>(true).dieforCoin = false;
-        GameObject two = make("TwoAutomaticStickman", canvas);
-        foreach (float y in new[] { 100f, -200f })
-            rectSize(rectAt(make("Place", two), 420, y).GetComponent<RectTransform>(), 300, 150);
         return spawner;
     }
 

@@ -26,9 +26,6 @@ public static partial class Game
         match.playerPrefab = matchPlayer(canvas, "Player", -450, consoleX);
         AutomaticSpawnController spawner = enemySpawner(canvas, 420, -120);
         spawner.onAStickmanDie.AddListener(() => match.addScore(1));
-        GameObject two = make("TwoAutomaticStickman", canvas);
-        rectSize(rectAt(make("Top", two), 420, 100).transform, 300, 150);
-        rectSize(rectAt(make("Bottom", two), 420, -200).transform, 300, 150);
         match.barrierPanel = rectAt(make("Barrier", canvas, typeof(Animator), typeof(Image)), 0, -150).transform;
         match.barrierPanel.gameObject.SetActive(false);
 

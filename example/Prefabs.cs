@@ -121,7 +121,8 @@ public static partial class Game
     }
 
     // the enemies' spawner: it copies its enemy template (the stickman's updater and its automatic shooter) at
-    // a random place in its area, and the enemies move between its move points once the score is high
+    // a random place in its area, and the enemies move between its move points once the score is high; beside it
+    // the two places (TwoAutomaticStickman) that the match splits it into later
     public static AutomaticSpawnController enemySpawner(GameObject parent, float x, float y)
     {
         AutomaticSpawnController spawner = rectSize(rectAt(make<AutomaticSpawnController>("Enemies", parent), x, y), 300, 300);
@@ -131,6 +132,9 @@ public static partial class Game
         enemy.normalType = enemy.watchRight = false;
         enemy.GetComponent<AutomaticStickmanController>().stickmanUpdater = enemy;
         movePoints(spawner.gameObject, x);
+        GameObject two = make("TwoAutomaticStickman", parent);
+        rectSize(rectAt(make("Top", two), x, 100).transform, 300, 150);
+        rectSize(rectAt(make("Bottom", two), x, -200).transform, 300, 150);
         return spawner;
     }
 
