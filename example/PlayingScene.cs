@@ -59,7 +59,7 @@ public static partial class Game
         GameObject saveMe = make("Panel", match.saveMeMenu.gameObject);
         label("Value", make("Time", saveMe));
         button("VideoButton", saveMe, null, match.saveMeMenu.buyByAds);
-        label("Text", button("CoinButton", saveMe, null, match.saveMeMenu.buyByCoin), "500");
+        button("CoinButton", saveMe, null, match.saveMeMenu.buyByCoin);
         button("Close", saveMe, null, match.saveMeMenu.closeMenu);
         match.saveMeMenu.gameObject.SetActive(false);
 

@@ -70,7 +70,6 @@ public static partial class Game
         {
             Button item = make<Button>(names[i], items);
             languageText("Name", item.gameObject, "Item" + names[i]);
-            label("Price", item.gameObject, "50");
             item.onClick.AddListener(buys[i]);
         }
 

@@ -59,8 +59,8 @@ public static partial class Game
         button("Close", settings, null, () => settings.SetActive(false));
         GameObject music = make("Sound", settings, typeof(SettingMusicButton));
         languageText("Text", music, "SettingsSound");
-        label("Text", button("ON", music, null, null), "On");
-        label("Text", button("OFF", music, null, null), "Off");
+        button("ON", music, null, null);
+        button("OFF", music, null, null);
         GameObject control = make("Hand", settings, typeof(SettingControlButton));
         button("HandLeft", control, "SettingsLeftHand", null);
         button("HandRight", control, "SettingsRightHand", null);
