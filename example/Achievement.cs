@@ -16,7 +16,7 @@ public static partial class Game
     {
         GameObject popup = make("Achievement", null, typeof(Animator), typeof(ArchievementController));
         ArchievementController controller = popup.GetComponent<ArchievementController>();
-        label("Title", popup).gameObject.AddComponent<UITextLanguageUpdate>().textID = "AchievementTitle";
+        languageText("Title", popup, "AchievementTitle");
         Button close = make<Button>("Close", popup, typeof(Image));
         close.onClick.AddListener(controller.hide);
         close.onClick.AddListener(controller.deactive); // the event at the end of the hide clip
@@ -29,9 +29,7 @@ public static partial class Game
         label("Text", count);
         make<Image>("Top", make("Process", count, typeof(Image)));
         label("Text", make("Coin", item.gameObject, typeof(Image)));
-        Button claim = make<Button>("Claim", item.gameObject, typeof(Image));
-        claim.onClick.AddListener(item.claim);
-        label("Text", claim.gameObject).gameObject.AddComponent<UITextLanguageUpdate>().textID = "AchievementClaim";
+        button("Claim", item.gameObject, "AchievementClaim", item.claim);
         make<Image>("Nonclaim", item.gameObject);
         return popup;
     }
