@@ -126,11 +126,9 @@ public class AchievementTests : GameTest
     [Fact]
     public void AKillInAMatchCountsForTheDaysWeaponOnlyWhenShotWithIt()
     {
-        const string enemy = "Canvas/Enemies/Enemy(Clone)/StickmanArcher(Clone)/Stickman/Head";
-        void kill() { for (int i = 0; i < 2; i++) { run("drag Canvas/Player(Clone)/Console 0 0 -200 0"); run("hit " + enemy); } run("wait 2.5"); }
+        void kill() { shoot(Enemy + "/Stickman/Head"); shoot(Enemy + "/Stickman/Head"); run("wait 2.5"); }
         var weapon = (UseWeaponKillEnemyArchievement)info("UseWeaponKillEnemyArchievement30").achievement;
-        start("PlayingScene");
-        run("wait 1");
+        play();
         weapon.weaponID.setValue(1); // the axe; the player holds the archer
         kill();
         Assert.Equal(0, weapon.value.getValue());

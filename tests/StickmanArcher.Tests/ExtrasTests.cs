@@ -1,21 +1,13 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Jobs 11 to 14: the gameplay guide, the video reward, rate me and the cross-promotion.
 public class ExtrasTests : GameTest
 {
-    const string Console = "drag Canvas/Player(Clone)/Console 0 0 -200 0";
-    const string Enemy = "Canvas/Enemies/Enemy(Clone)/StickmanArcher(Clone)/Stickman/";
-
-    static PlayingSceneController match => PlayingSceneController.instance;
     static bool shown(string path) => GameObject.Find(path) != null;
-    static string text(string path) => find<Text>(path).text;
     static int items() => ItemPref.getHealthItem() + ItemPref.getShieldItem() + ItemPref.getFreezeItem() + ItemPref.getSuperDamageItem();
     static int rateMeShown() => Object.FindObjectsOfType<RateMeController>().Length;
-
-    static void play() { guideSeen(); start("PlayingScene"); run("wait 1"); }
 
     // the player dies and closes save me: the game is over
     static void gameOver() { match.player.health.addHealth(-100); run("wait 2"); run("click Canvas/SaveMe/Panel/Close"); }
@@ -27,18 +19,16 @@ public class ExtrasTests : GameTest
         start("PlayingScene");
         run("wait 1");
         Assert.True(shown("Canvas/Guide/Aim/View"));
-        run(Console);
-        run("hit " + Enemy + "Body");
+        shoot(Enemy + "/Stickman/Body");
         run("wait 1");
         Assert.True(GuidePref.GuideAimingAction.getValue());
         Assert.True(shown("Canvas/Guide/Bomb/View"));
-        run(Console);
-        run("hit Canvas/Boom(Clone)");
+        shoot("Canvas/Boom(Clone)");
         run("wait 1.5");
         Assert.True(GuidePref.GuideBoomAction.getValue());
         Assert.True(shown("Canvas/Guide/SuperDamage/View"));
         run("click Canvas/ItemPanel/superarrow");
-        run(Console);
+        run(Shot);
         Assert.Contains("log: Done guide", run("wait 1"));
         Assert.True(GuidePref.GuideAimingItem.getValue());
         Assert.Equal("Well done!", text("Canvas/GuideCongratulation"));
@@ -73,7 +63,7 @@ public class ExtrasTests : GameTest
         play();
         int coins = GamePref.getCoin(), before = items();
         match.videoRewardSpawner.genNewItem();   // as the match does at its reward score
-        run(Console);
+        run(Shot);
         Assert.Contains("ad: rewarded video watched", run("hit Canvas/VideoSpawner/ItemVideo(Clone)"));
         Assert.False(shown("Canvas/VideoSpawner/ItemVideo(Clone)"));
         int item1 = int.Parse(text("Canvas/VideoReward(Clone)/Item1/Number")), item2 = int.Parse(text("Canvas/VideoReward(Clone)/Item2/Number"));

@@ -4,17 +4,7 @@ using Xunit;
 // The single-player match (PlayingScene, PlayingSceneRight): the player's shot, hits, items, save me and the game-over menu.
 public class MatchTests : GameTest
 {
-    const string Console = "Canvas/Player(Clone)/Console";
-    const string Enemy = "Canvas/Enemies/Enemy(Clone)/StickmanArcher(Clone)";
     const string Player = "Canvas/Player(Clone)/Archer/StickmanArcher(Clone)";
-
-    static PlayingSceneController match => PlayingSceneController.instance;
-
-    static void play(string scene = "PlayingScene") { guideSeen(); start(scene); run("wait 1"); }
-    static string text(string path) => find<UnityEngine.UI.Text>(path).text;
-
-    // a drag on the aiming console shoots to the right, and the arrow hits the target
-    static void shoot(string target) { run("drag " + Console + " 0 0 -200 0"); run("hit " + target); }
 
     [Fact]
     public void MatchRunsFromThePlayersShotToTheGameOverMenu()

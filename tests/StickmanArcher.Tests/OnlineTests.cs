@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
 using Xunit;
 
 // Online play: name, mode and bet, the simulated server's pairing, the countdown and survival matches.
@@ -24,11 +23,6 @@ public class OnlineTests : GameTest
         return run("wait 3.1") + run("wait 3.1");
     }
 
-    // an arrow of the player at the enemy's body or head
-    static string shoot(string part) => run("drag Canvas/Player(Clone)/Console 0 0 -200 0") + run("hit Canvas/Enemies/Enemy(Clone)/StickmanArcher(Clone)/Stickman/" + part);
-
-    static string text(string path) => find<Text>(path).text;
-
     [Fact]
     public void CountdownFromAllInToGameOver()
     {
@@ -44,8 +38,8 @@ public class OnlineTests : GameTest
         Assert.Contains("Canvas/StartMatch/Text: Robin <size=42>vs</size> Donaln Trump", shown);
         Assert.Equal(0, GamePref.getCoin());
         Assert.Equal(1f, Time.timeScale);
-        shoot("Body");
-        shown = shoot("Head");
+        shoot(Enemy + "/Stickman/Body");
+        shown = shoot(Enemy + "/Stickman/Head");
         Assert.Contains("Canvas/Scores/PlayerScore: 2", shown);
         shown = run("wait 60");
         Assert.Contains("Canvas/GameOver/Title: You lose", shown);
@@ -61,8 +55,8 @@ public class OnlineTests : GameTest
         selectMode(1500);
         Assert.Contains("scene: Survival", play("Survival", "Single"));
         Assert.Equal(500, GamePref.getCoin());
-        shoot("Head");
-        shoot("Head");
+        shoot(Enemy + "/Stickman/Head");
+        shoot(Enemy + "/Stickman/Head");
         Assert.Equal("2", text("Canvas/Scores/PlayerScore"));
         // the enemy's arrows at the player's head, until the player dies
         for (int i = 0; i < 10 && OnlineSurvivalSceneController.instance.playerAlive; i++)
@@ -111,7 +105,7 @@ public class OnlineTests : GameTest
     {
         selectMode(2000);
         play("Countdown", "Single");
-        foreach (string part in shots.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)) shoot(part);
+        foreach (string part in shots.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)) shoot(Enemy + "/Stickman/" + part);
         find<CountdownController>("Canvas/Time").onCountFinish.Invoke();
         run("wait 0.1");
         Assert.Equal(title, text("Canvas/GameOver/Title"));

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using OnePF;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Jobs 5 to 8: the shop (prefab ShopCoins: weapons, coin packs, items, packages) and the day's sale.
@@ -20,8 +19,6 @@ public class ShopTests : GameTest
     {
         typeof(ShopPackageFunction).GetField("_packageInfo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
-
-    static string text(string path) { return find<Text>(path).text; }
 
     [Fact]
     public void weaponShopBuysWithEnoughCoinsShakesWithTooFewAndActivatesTheMatchStickman()
