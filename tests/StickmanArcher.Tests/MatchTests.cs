@@ -23,12 +23,14 @@ public class MatchTests : GameTest
         Assert.False(match.playerAlive);
         run("wait 2");
         Assert.True(match.saveMeMenu.gameObject.activeSelf);
+        Assert.Equal("00:09", text("Canvas/SaveMe/Panel/Time/Value"));
         run("wait 10.5");
         Assert.False(match.saveMeMenu.gameObject.activeSelf);
         Assert.Equal("1", text("Canvas/GameOver/Param/Score/Value"));
         Assert.Equal("1", text("Canvas/GameOver/Param/Best/Value"));
         Assert.Equal("15", text("Canvas/GameOver/Param/Coin"));
         Assert.Equal(1, GamePref.getScore());
+        Assert.Equal(515, GamePref.getCoin());   // the time ran out: save me took no coins
     }
 
     [Fact]
@@ -111,19 +113,6 @@ public class MatchTests : GameTest
         Assert.True(match.player.archer.alive);
         run("wait 1.5");
         Assert.False(match.saveMeMenu.gameObject.activeSelf);
-        Assert.Equal(500, GamePref.getCoin());
-    }
-
-    [Fact]
-    public void SaveMeClosesIntoTheGameOverMenuWhenItsTimeRunsOut()
-    {
-        play();
-        match.player.health.addHealth(-100);
-        run("wait 2");
-        Assert.Equal("00:09", text("Canvas/SaveMe/Panel/Time/Value"));
-        run("wait 10.5");
-        Assert.False(match.saveMeMenu.gameObject.activeSelf);
-        Assert.True(match.gameOverMenu.gameObject.activeSelf);
         Assert.Equal(500, GamePref.getCoin());
     }
 
