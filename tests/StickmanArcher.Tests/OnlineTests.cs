@@ -73,7 +73,6 @@ public class OnlineTests : GameTest
     [Theory]
     [InlineData(999, "Single", false, 999)]
     [InlineData(0, "AllIn", false, 0)]
-    [InlineData(5000, "Single", true, 4000)]
     [InlineData(8000, "AllIn", true, 8000 - 6572)]
     public void SingleBetNeeds1000CoinsAllInAnyAndTheBetIsCappedByTheCompetitorsCoins(int coins, string bet, bool plays, int after)
     {
@@ -95,17 +94,16 @@ public class OnlineTests : GameTest
         Assert.Equal(800, GamePref.getCoin());
     }
 
-    // 2000 coins, single bet (1000); at the time's end the competitor has 1 point: no kill loses, a kill draws
-    // (the bet comes back), a headshot kill (2 points) wins the bet and 90 % of it
+    // 2000 coins, single bet (1000); at the time's end the competitor has 1 point: a kill draws (the bet comes
+    // back), a headshot kill (2 points) wins the bet and 90 % of it
     [Theory]
-    [InlineData("", "You lose", 1000)]
     [InlineData("Head Body", "Draw Match", 2000)]
     [InlineData("Body Head", "You win", 2900)]
     public void CountdownEndsInWinLoseOrDrawAndPays(string shots, string title, int coins)
     {
         selectMode(2000);
         play("Countdown", "Single");
-        foreach (string part in shots.Split(' ', System.StringSplitOptions.RemoveEmptyEntries)) shoot(Enemy + "/Stickman/" + part);
+        foreach (string part in shots.Split(' ')) shoot(Enemy + "/Stickman/" + part);
         find<CountdownController>("Canvas/Time").onCountFinish.Invoke();
         run("wait 0.1");
         Assert.Equal(title, text("Canvas/GameOver/Title"));

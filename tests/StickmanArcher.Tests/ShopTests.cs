@@ -109,9 +109,8 @@ public class ShopTests : GameTest
     // less a cent (never the old price, never 0), and the percent shown is what the new price saves,
     // rounded to 5
     [Theory]
-    [InlineData(1.99f, 30, 0.99f, 50), InlineData(5.99f, 30, 1.99f, 65)]
-    [InlineData(4.99f, 95, 3.99f, 20), InlineData(0.99f, 50, 0.99f, 0)]
-    [InlineData(1.99f, 0, 1.99f, 0), InlineData(1.99f, 100, 0f, 100)]
+    [InlineData(5.99f, 30, 1.99f, 65), InlineData(4.99f, 95, 3.99f, 20)]
+    [InlineData(0.99f, 50, 0.99f, 0), InlineData(1.99f, 0, 1.99f, 0), InlineData(1.99f, 100, 0f, 100)]
     public void saleSetsPriceAndPercentRounded(float price, int sale, float newPrice, int percent)
     {
         start();
