@@ -113,9 +113,9 @@ namespace UnityEngine
         }
 
         // Calls a message; an exception is logged as Unity does and does not stop the frame.
-        internal static void Send(Component c, string name, object arg = null)
+        internal static void Send(Component c, string name, object arg = null) => Call(c, Method(c.GetType(), name, arg != null), name, arg);
+        static void Call(Component c, MethodInfo m, string name, object arg = null)
         {
-            var m = Method(c.GetType(), name, arg != null);
             if (m == null) return;
             try
             {
@@ -215,7 +215,7 @@ namespace UnityEngine
         static void Phase(string name)
         {
             foreach (var c in components.ToArray())
-                if (c.started && Ready(c) && Method(c.GetType(), name) != null) Send(c, name);
+                if (c.started && Method(c.GetType(), name) is MethodInfo m && Ready(c)) Call(c, m, name);
         }
 
         internal static void Frame(float dt)
