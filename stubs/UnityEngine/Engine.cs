@@ -103,6 +103,7 @@ namespace UnityEngine
         // The script's method of that name (private or public, inherited too), preferring one taking an argument if `arg`.
         internal static MethodInfo Method(Type type, string name, bool arg = false)
         {
+            if (type.Assembly == typeof(Engine).Assembly) return null;   // the engine's own components (Transform, UI, ...) have no messages
             if (methods.TryGetValue((type, name, arg), out var found)) return found;
             for (var t = type; t != null && t.Assembly != typeof(Engine).Assembly && found == null; t = t.BaseType)
             {
