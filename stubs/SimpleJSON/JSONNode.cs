@@ -205,35 +205,9 @@ namespace SimpleJSON
         public override JSONNode this[int aIndex]
         {
             get { return aIndex >= 0 && aIndex < m_List.Count ? m_List[aIndex] : new JSONLazyCreator(this); }
-            set
-            {
-                if (aIndex >= 0 && aIndex < m_List.Count) m_List[aIndex] = value;
-                else m_List.Add(value);
-            }
         }
 
         public override void Add(string aKey, JSONNode aItem) { m_List.Add(aItem); }
-
-        public override void Serialize(BinaryWriter aWriter)
-        {
-            aWriter.Write((byte)JSONBinaryTag.Array);
-            aWriter.Write(m_List.Count);
-            foreach (var n in m_List)
-                n.Serialize(aWriter);
-        }
-
-        public override string ToString()
-        {
-            return "[" + string.Join(", ", m_List.ConvertAll(n => n.ToString())) + "]";
-        }
-
-        public override string ToString(string aPrefix)
-        {
-            if (m_List.Count == 0)
-                return "[]";
-            string inner = aPrefix + "   ";
-            return "[\n" + inner + string.Join(",\n" + inner, m_List.ConvertAll(n => n.ToString(inner))) + "\n" + aPrefix + "]";
-        }
     }
 
     public class JSONClass : JSONNode
@@ -249,42 +223,11 @@ namespace SimpleJSON
                 JSONNode node;
                 return m_Dict.TryGetValue(aKey, out node) ? node : new JSONLazyCreator(this, aKey);
             }
-            set { m_Dict[aKey] = value; }
         }
 
         public override void Add(string aKey, JSONNode aItem)
         {
-            m_Dict[aKey ?? Guid.NewGuid().ToString()] = aItem;
-        }
-
-        public override void Serialize(BinaryWriter aWriter)
-        {
-            aWriter.Write((byte)JSONBinaryTag.Class);
-            aWriter.Write(m_Dict.Count);
-            foreach (var pair in m_Dict)
-            {
-                aWriter.Write(pair.Key);
-                pair.Value.Serialize(aWriter);
-            }
-        }
-
-        public override string ToString()
-        {
-            var parts = new List<string>();
-            foreach (var pair in m_Dict)
-                parts.Add("\"" + Escape(pair.Key) + "\":" + pair.Value.ToString());
-            return "{" + string.Join(", ", parts) + "}";
-        }
-
-        public override string ToString(string aPrefix)
-        {
-            if (m_Dict.Count == 0)
-                return "{}";
-            string inner = aPrefix + "   ";
-            var parts = new List<string>();
-            foreach (var pair in m_Dict)
-                parts.Add(inner + "\"" + Escape(pair.Key) + "\" : " + pair.Value.ToString(inner));
-            return "{\n" + string.Join(",\n", parts) + "\n" + aPrefix + "}";
+            m_Dict[aKey] = aItem;
         }
     }
 }
