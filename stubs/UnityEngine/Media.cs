@@ -49,8 +49,6 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour
     {
-        List<AnimationClip> clips = new List<AnimationClip>();
-        List<string> clipNames = new List<string>();
         [NonSerialized] Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         [NonSerialized] HashSet<string> playing = new HashSet<string>();
 
@@ -63,7 +61,7 @@ namespace UnityEngine
                 return s;
             }
         }
-        public void AddClip(AnimationClip clip, string newName) { clips.Add(clip); clipNames.Add(newName); _ = this[newName]; }
+        public void AddClip(AnimationClip clip, string newName) => _ = this[newName];
         public bool IsPlaying(string name) => name != null && playing.Contains(name);
         public bool Play(string animation) { playing.Clear(); if (animation != null) playing.Add(animation); _ = this[animation]; return true; }
         public AnimationState PlayQueued(string animation) { if (animation != null && playing.Count == 0) playing.Add(animation); return this[animation]; }
