@@ -40,7 +40,6 @@ namespace UnityEngine
         // Half the collider's size in world units (plain: its largest extent).
         internal virtual float extent => 0;
         internal Vector2 Size(Vector2 local) { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(local.x * s.x), Math.Abs(local.y * s.y)); }
-        internal bool Live => this && enabled && gameObject.activeInHierarchy && !gameObject.asset;
 
         public ColliderDistance2D Distance(Collider2D collider)
         {
@@ -131,12 +130,13 @@ namespace UnityEngine
 
         internal static void Reset() { gravity = new Vector2(0, -9.81f); ignored.Clear(); }
         internal static bool Ignored(Collider2D a, Collider2D b) => ignored.Contains((a, b)) || ignored.Contains((b, a));
+        // The enabled colliders of active objects (Engine.gameObjects holds no assets).
         internal static IEnumerable<Collider2D> All()
         {
             foreach (var go in Engine.gameObjects.ToArray())
                 if (go.activeInHierarchy)
                     foreach (var c in go.components.ToArray())
-                        if (c is Collider2D col && col.Live) yield return col;
+                        if (c is Collider2D col && col && col.enabled) yield return col;
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
