@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace OnePF
 {
-    public enum OptionsVerifyMode { VERIFY_EVERYTHING, VERIFY_SKIP, VERIFY_ONLY_KNOWN }
+    public enum OptionsVerifyMode { VERIFY_EVERYTHING }
 
     public enum SearchStrategy { INSTALLER_THEN_BEST_FIT }
 
@@ -23,10 +23,7 @@ namespace OnePF
         public SearchStrategy storeSearchStrategy;
     }
 
-    public class Inventory
-    {
-        public override string ToString() { return "Inventory (empty)"; }
-    }
+    public class Inventory { }
 
     public class Purchase
     {
@@ -41,7 +38,7 @@ namespace OnePF
 
     public static class OpenIABEventManager
     {
-#pragma warning disable CS0067 // the failures of a store that is not there are never raised
+#pragma warning disable CS0067 // the failures of a store that is not there, and the inventory the game never asks for, are never raised
         public static event Action billingSupportedEvent;
         public static event Action<string> billingNotSupportedEvent;
         public static event Action<Inventory> queryInventorySucceededEvent;
@@ -53,7 +50,6 @@ namespace OnePF
 #pragma warning restore CS0067
 
         internal static void billingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
-        internal static void inventory(Inventory i) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(i); }
         internal static void purchased(Purchase p) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(p); }
         internal static void purchaseFailed(int code, string message) { if (purchaseFailedEvent != null) purchaseFailedEvent(code, message); }
         internal static void consumed(Purchase p) { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(p); }
@@ -72,8 +68,6 @@ namespace OnePF
         public static void init(Options options)
         {
             OpenIABEventManager.billingSupported();
-            if (options.checkInventory)
-                OpenIABEventManager.inventory(new Inventory());
         }
 
         public static void purchaseProduct(string sku, string developerPayload = "")
