@@ -3,6 +3,7 @@
 // Overlaps and distances are plain, by the colliders' positions.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -130,14 +131,8 @@ namespace UnityEngine
 
         internal static void Reset() { gravity = new Vector2(0, -9.81f); ignored.Clear(); }
         internal static bool Ignored(Collider2D a, Collider2D b) => ignored.Contains((a, b)) || ignored.Contains((b, a));
-        // The enabled colliders of active objects (Engine.gameObjects holds no assets).
-        internal static IEnumerable<Collider2D> All()
-        {
-            foreach (var go in Engine.gameObjects.ToArray())
-                if (go.activeInHierarchy)
-                    foreach (var c in go.components.ToArray())
-                        if (c is Collider2D col && col && col.enabled) yield return col;
-        }
+        // The enabled colliders of active objects.
+        internal static IEnumerable<Collider2D> All() => Engine.Find(typeof(Collider2D)).Cast<Collider2D>().Where(c => c.enabled);
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
         {
