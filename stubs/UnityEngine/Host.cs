@@ -1,7 +1,6 @@
 // The plain stand-in of Unity's engine (part Host): what Unity's editor and player do, for the host program
 // and the tests (the contract is HOST_API.md): build scenes and prefabs, run frames, set input, deliver hits.
 using System;
-using System.Linq;
 
 namespace UnityEngine.StandIn
 {
@@ -93,13 +92,10 @@ namespace UnityEngine.StandIn
                 relativeVelocity = relativeVelocity,
                 contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other } },
             };
-            foreach (var c in to.components.ToArray()) Engine.Send(c, "OnCollisionEnter2D", collision);
+            to.SendMessage("OnCollisionEnter2D", collision);
         }
 
         // OnTriggerEnter2D (enter) or OnTriggerExit2D to the components of `to`, with the other collider.
-        public static void SendTrigger(GameObject to, Collider2D other, bool enter)
-        {
-            foreach (var c in to.components.ToArray()) Engine.Send(c, enter ? "OnTriggerEnter2D" : "OnTriggerExit2D", other);
-        }
+        public static void SendTrigger(GameObject to, Collider2D other, bool enter) => to.SendMessage(enter ? "OnTriggerEnter2D" : "OnTriggerExit2D", other);
     }
 }
