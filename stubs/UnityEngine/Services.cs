@@ -274,12 +274,15 @@ namespace UnityEngine
                     f.SetValue(target, Read(n, f.FieldType, depth + 1));
         }
 
+        // A value the JSON does not give, or gives in a shape the type cannot take, reads as the type's default.
+        static object Default(Type t) => t.IsValueType ? Activator.CreateInstance(t) : null;
+
         static object Read(JsonNode n, Type t, int depth)
         {
-            if (n == null) return t.IsValueType ? Activator.CreateInstance(t) : null;
+            if (n == null) return Default(t);
             if (n is JsonArray arr)
             {
-                if (!t.IsArray && !Engine.IsList(t)) return t.IsValueType ? Activator.CreateInstance(t) : null;
+                if (!t.IsArray && !Engine.IsList(t)) return Default(t);
                 Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
                 var items = arr.Select(x => Read(x, e, depth + 1)).ToList();
                 if (t.IsArray) { var a = Array.CreateInstance(e, items.Count); for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i); return a; }
@@ -289,7 +292,7 @@ namespace UnityEngine
             }
             if (n is JsonObject obj)
             {
-                if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsArray || Engine.IsList(t) || depth > 10) return t.IsValueType ? Activator.CreateInstance(t) : null;
+                if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsArray || Engine.IsList(t) || depth > 10) return Default(t);
                 object o = Engine.CreateInstance(t);
                 Fill(o, obj, depth);
                 return o;
@@ -304,7 +307,7 @@ namespace UnityEngine
             if (t == typeof(double)) return d;
             if (t == typeof(char)) return (char)(int)d;
             if (t.IsPrimitive) return el.ValueKind == JsonValueKind.Number && el.TryGetInt64(out long i) ? Convert.ChangeType(i, t) : Convert.ChangeType(Math.Truncate(d), t);
-            return t.IsValueType ? Activator.CreateInstance(t) : null;
+            return Default(t);
         }
     }
 
