@@ -238,10 +238,13 @@ namespace UnityEngine
             var due = toDestroy.FindAll(d => d.time <= Time.time);
             toDestroy.RemoveAll(d => d.time <= Time.time);
             foreach (var d in due) DestroyNow(d.obj);
-            Sweep();
+            if (due.Count > 0) Sweep();
             Host.mouseDown = Host.mouseUp = Host.escapeDown = false;
         }
 
+        // Drops destroyed objects from the lists: after a scene unloads and after a frame's Destroy, which destroy
+        // them (the Transform that AddComponent<RectTransform> replaces waits for the next); every walk of the
+        // lists skips destroyed ones anyway.
         internal static void Sweep()
         {
             gameObjects.RemoveAll(g => g.destroyed);
