@@ -103,6 +103,7 @@ namespace UnityEngine
         // The script's method of that name (private or public, inherited too), preferring one taking an argument if `arg`.
         internal static MethodInfo Method(Type type, string name, bool arg = false)
         {
+            if (type.Assembly == typeof(Engine).Assembly) return null;   // the engine's own components (Transform, UI, ...) have no messages
             if (methods.TryGetValue((type, name, arg), out var found)) return found;
             for (var t = type; t != null && t.Assembly != typeof(Engine).Assembly && found == null; t = t.BaseType)
             {
@@ -113,9 +114,9 @@ namespace UnityEngine
         }
 
         // Calls a message; an exception is logged as Unity does and does not stop the frame.
-        internal static void Send(Component c, string name, object arg = null)
+        internal static void Send(Component c, string name, object arg = null) => Call(c, Method(c.GetType(), name, arg != null), name, arg);
+        static void Call(Component c, MethodInfo m, string name, object arg = null)
         {
-            var m = Method(c.GetType(), name, arg != null);
             if (m == null) return;
             try
             {
@@ -215,7 +216,7 @@ namespace UnityEngine
         static void Phase(string name)
         {
             foreach (var c in components.ToArray())
-                if (c.started && Ready(c) && Method(c.GetType(), name) != null) Send(c, name);
+                if (c.started && Method(c.GetType(), name) is MethodInfo m && Ready(c)) Call(c, m, name);
         }
 
         internal static void Frame(float dt)
@@ -237,10 +238,13 @@ namespace UnityEngine
             var due = toDestroy.FindAll(d => d.time <= Time.time);
             toDestroy.RemoveAll(d => d.time <= Time.time);
             foreach (var d in due) DestroyNow(d.obj);
-            Sweep();
+            if (due.Count > 0) Sweep();
             Host.mouseDown = Host.mouseUp = Host.escapeDown = false;
         }
 
+        // Drops destroyed objects from the lists: after a scene unloads and after a frame's Destroy, which destroy
+        // them (the Transform that AddComponent<RectTransform> replaces waits for the next); every walk of the
+        // lists skips destroyed ones anyway.
         internal static void Sweep()
         {
             gameObjects.RemoveAll(g => g.destroyed);
