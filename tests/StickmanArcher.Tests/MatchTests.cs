@@ -47,6 +47,18 @@ public class MatchTests : GameTest
         Assert.Equal(10, Object.FindObjectOfType<CoinTakeController>().cost);
     }
 
+    // from score 50 an enemy spawned has half as much health again, and starts with all of it
+    [Fact]
+    public void FromScoreFiftyTheNextEnemyStartsWithItsFullSuperHealth()
+    {
+        play();
+        match.addScore(50);
+        find<StickmanArcherCharacter>(Enemy).health.addHealth(-100);
+        run("wait 2.5");
+        HealthController health = System.Array.Find(Object.FindObjectsOfType<StickmanArcherCharacter>(), c => c.archer.alive && c != match.player).health;
+        Assert.Equal(new[] { 150f, 150f }, new[] { health.maximumHealth, health.currentHealth });
+    }
+
     [Fact]
     public void HealthStaysBetweenZeroAndItsMaximumAndDiesOnce()
     {

@@ -70,6 +70,7 @@ public class ShopTests : GameTest
     {
         start();
         run(openShop);
+        Assert.Equal("Super Damage", text(shop + "Items/SuperDamage/Name"));
         foreach (string item in new[] { "Shield", "Health", "Freeze", "SuperDamage" })
             run("click " + shop + "Items/" + item);
         Assert.Equal(300, GamePref.getCoin());

@@ -56,6 +56,7 @@ public class StickmanUpdater : MonoBehaviour
 
             var health = _stickman.GetComponentInChildren<HealthController>(true);
             health.maximumHealth = health.maximumHealth*healthScale;
+            health.currentHealth = health.maximumHealth;
 
             updateType(normalType);
             _stickman.gameObject.SetActive(true);
