@@ -81,7 +81,7 @@ public static partial class Game
         match.countdownView.onCountFinish.AddListener(match.countFinish);
         OnlineCountdownGameOverController over = match.gameOverMenu = make<OnlineCountdownGameOverController>("GameOver", canvas);
         (over.title, over.time, over.playerName, over.playerScore, over.playerHeadshot, over.competitorName, over.competitorScore,
-            over.competitorHeadshot, over.betCoin) = resultMenu(over.gameObject, over.replayButton, over.homeButton);
+            over.competitorHeadshot, over.betCoin) = resultMenu(over.gameObject, over.replayButton, over.homeButton, match.shareButton);
         over.betCoinGameObject = over.betCoin.transform.parent;
         over.gameObject.SetActive(false);
     }
@@ -95,7 +95,7 @@ public static partial class Game
         match.countupView.text = match.countupView.gameObject.AddComponent<Text>();
         OnlineSurvivalGameOverController over = match.gameOverMenu = make<OnlineSurvivalGameOverController>("GameOver", canvas);
         (over.title, over.time, over.playerName, over.playerScore, over.playerHeadshot, over.competitorName, over.competitorScore,
-            over.competitorHeadshot, over.betCoin) = resultMenu(over.gameObject, over.replayButton, over.homeButton);
+            over.competitorHeadshot, over.betCoin) = resultMenu(over.gameObject, over.replayButton, over.homeButton, match.shareButton);
         over.betCoinGameObject = over.betCoin.transform.parent;
         over.gameObject.SetActive(false);
     }
@@ -130,14 +130,15 @@ public static partial class Game
     }
 
     // a game-over menu: the result, the time, both names, scores and headshots, the coins won (hidden when none);
-    // replay and home
-    static (Text, Text, Text, Text, Text, Text, Text, Text, Text) resultMenu(GameObject menu, UnityAction replay, UnityAction home)
+    // replay, home and share (the scene's)
+    static (Text, Text, Text, Text, Text, Text, Text, Text, Text) resultMenu(GameObject menu, UnityAction replay, UnityAction home, UnityAction share)
     {
         Text t(string name) => label(name, menu);
         var texts = (t("Title"), t("Time"), t("PlayerName"), t("PlayerScore"), t("PlayerHeadshot"), t("CompetitorName"),
             t("CompetitorScore"), t("CompetitorHeadshot"), label("Value", make("BetCoin", menu)));
         button("Replay", menu, null, replay);
         button("Home", menu, null, home);
+        button("Share", menu, null, share);
         return texts;
     }
 

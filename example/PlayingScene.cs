@@ -63,7 +63,7 @@ public static partial class Game
         button("Close", saveMe, null, match.saveMeMenu.closeMenu);
         match.saveMeMenu.gameObject.SetActive(false);
 
-        // game over: score, best and the coins of this match; home or play again
+        // game over: score, best and the coins of this match; home, play again or share the score
         match.gameOverMenu = make<GameOverMenuController>("GameOver", canvas);
         GameObject param = make("Param", match.gameOverMenu.gameObject);
         label("Value", make("Score", param));
@@ -72,7 +72,9 @@ public static partial class Game
         make("Firework", match.gameOverMenu.gameObject).SetActive(false);
         button("Home", match.gameOverMenu.gameObject, null, match.toStartMenu);
         button("Replay", match.gameOverMenu.gameObject, null, match.resetGame);
+        button("Share", match.gameOverMenu.gameObject, null, match.shareButton);
         match.gameOverMenu.gameObject.SetActive(false);
+        settingsPanel(canvas, true);
         matchExtras(canvas, match, panelButton);
     }
 }

@@ -69,6 +69,7 @@ public static partial class Game
         string path = words.Length > 1 ? words[1] : null;
         try
         {
+            Host.StartNew();   // as in Unity, a new scene's and object's scripts start before input reaches them
             switch (words[0])
             {
                 case "click": click(find(path)); break;
@@ -177,11 +178,20 @@ public static partial class Game
         Host.Frame();
     }
 
-    // the texts on screen (under PATH)
+    // the texts on screen (under PATH), then the objects there that a command acts on, as that command
     static string show(string path)
     {
         var lines = texts().Where(t => path == null || t.Key.StartsWith(path)).Select(t => t.Key + ": " + t.Value);
+        var commands = acts<Button>("click").Concat(acts<EventTrigger>("click")).Concat(acts<ButtonLurchController>("click"))
+            .Concat(acts<DragConsoleController>("drag")).Concat(acts<InputField>("type")).Concat(acts<Collider2D>("hit")).Distinct();
+        lines = lines.Concat(commands.Where(c => path == null || c.Substring(c.IndexOf(' ') + 1).StartsWith(path)));
         return string.Join("", lines.Select(l => l + "\n")) + report();
+    }
+
+    // "command PATH" for each active T (an arrow is what hits, not a target)
+    static IEnumerable<string> acts<T>(string command) where T : Component
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.GetComponentInParent<ArrowController>() == null).Select(c => command + " " + pathOf(c.transform));
     }
 
     static Dictionary<string, string> texts()

@@ -38,7 +38,9 @@ public static partial class Game
         button("Shop", canvas, "SSShop", start.shopCoinButton);
         button("Rate", canvas, "SSRate", start.rateButton);
         button("MoreGames", canvas, "SSMoreGames", start.moreGameButton);
-        label("Text", make("Coin", canvas, typeof(CoinController)));
+        GameObject coin = button("Coin", canvas, null, null, typeof(CoinController));
+        label("Text", coin);
+        coin.GetComponent<Button>().onClick.AddListener(coin.GetComponent<CoinController>().showShopCoin);
         button("Sound", canvas, null, null, typeof(SoundButtonController));
         HandControlButton hand = make<HandControlButton>("Hand", canvas);
         button("RightHand", hand.gameObject, "SettingsRightHand", () => hand.setLeftHand(true));
@@ -52,18 +54,7 @@ public static partial class Game
         label("Time", freeCoin);
         languageText("Text", freeCoin, "SSFreeCoins");
 
-        // the settings panel: it pauses the game while open
-        GameObject settings = make("Settings", canvas, typeof(PauseMenuController));
-        settings.SetActive(false);
-        button("SettingsButton", canvas, "SSSettings", () => settings.SetActive(true));
-        button("Close", settings, null, () => settings.SetActive(false));
-        GameObject music = make("Sound", settings, typeof(SettingMusicButton));
-        languageText("Text", music, "SettingsSound");
-        button("ON", music, null, null);
-        button("OFF", music, null, null);
-        GameObject control = make("Hand", settings, typeof(SettingControlButton));
-        button("HandLeft", control, "SettingsLeftHand", null);
-        button("HandRight", control, "SettingsRightHand", null);
+        GameObject settings = settingsPanel(canvas, false);
         GameObject clear = button("ClearData", settings, "SettingsClearData", null, typeof(ClearPlayerPref));
         clear.GetComponent<Button>().onClick.AddListener(clear.GetComponent<ClearPlayerPref>().clearPlayerPref);
         guideButton(settings);
@@ -77,5 +68,24 @@ public static partial class Game
         touch.transform.position = play.transform.position;
         playGuide.playTouchGuideView = make("View", playGuide.gameObject).transform;
         languageText("Text", playGuide.playTouchGuideView.gameObject, "GuideTapToPlay");
+    }
+
+    // the settings panel and its button: it pauses the game while open; sound, hand (with resetScene, a hand
+    // changed in a match reloads the match on that side when the panel closes) and close
+    static GameObject settingsPanel(GameObject canvas, bool resetScene)
+    {
+        GameObject settings = make("Settings", canvas, typeof(PauseMenuController));
+        settings.SetActive(false);
+        button("SettingsButton", canvas, "SSSettings", () => settings.SetActive(true));
+        button("Close", settings, null, () => settings.SetActive(false));
+        GameObject music = make("Sound", settings, typeof(SettingMusicButton));
+        languageText("Text", music, "SettingsSound");
+        button("ON", music, null, null);
+        button("OFF", music, null, null);
+        GameObject control = make("Hand", settings, typeof(SettingControlButton));
+        control.GetComponent<SettingControlButton>().resetScene = resetScene;
+        button("HandLeft", control, "SettingsLeftHand", null);
+        button("HandRight", control, "SettingsRightHand", null);
+        return settings;
     }
 }

@@ -219,6 +219,18 @@ namespace UnityEngine
                 if (c.started && Method(c.GetType(), name) is MethodInfo m && Ready(c)) Call(c, m, name);
         }
 
+        // Start for each awake component that has not had it, and for those that these Starts make, as Unity does
+        // before a frame's updates, input or collisions reach them.
+        internal static void StartNew()
+        {
+            for (bool more = true; more;)
+            {
+                more = false;
+                foreach (var c in components.ToArray())
+                    if (!c.started && c.awoken && Ready(c)) { c.started = more = true; Send(c, "Start"); }
+            }
+        }
+
         internal static void Frame(float dt)
         {
             frameCount++;
@@ -227,8 +239,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.unscaledTime += dt;
             Time.realtimeSinceStartup += dt;
-            foreach (var c in components.ToArray())
-                if (!c.started && c.awoken && Ready(c)) { c.started = true; Send(c, "Start"); }
+            StartNew();
             Phase("Update");
             RunInvokes();
             RunCoroutines(false);

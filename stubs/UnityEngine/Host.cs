@@ -43,6 +43,10 @@ namespace UnityEngine.StandIn
         // FixedUpdate, WaitForEndOfFrame, then end-of-frame Destroy; Down/Up input is cleared after it.
         public static void Frame(float deltaTime = 1f / 60f) => Engine.Frame(deltaTime);
 
+        // Start for every new component (and those that their Starts make), without a frame: as Unity, the host
+        // calls it before input reaches the scripts; Frame, SendCollision and SendTrigger begin with it.
+        public static void StartNew() => Engine.StartNew();
+
         // Frames of 1/60 s (unscaled) until `seconds` passed.
         public static void Wait(float seconds)
         {
@@ -84,6 +88,7 @@ namespace UnityEngine.StandIn
         // (normal against the relative velocity) and the relative velocity.
         public static void SendCollision(GameObject to, Collider2D other, Vector2 point, Vector2 relativeVelocity)
         {
+            StartNew();
             Vector2 normal = relativeVelocity.magnitude > 1e-5f ? new Vector2(0, 0) - relativeVelocity.normalized : ((Vector2)to.transform.position - point).normalized;
             var collision = new Collision2D
             {
@@ -96,6 +101,10 @@ namespace UnityEngine.StandIn
         }
 
         // OnTriggerEnter2D (enter) or OnTriggerExit2D to the components of `to`, with the other collider.
-        public static void SendTrigger(GameObject to, Collider2D other, bool enter) => to.SendMessage(enter ? "OnTriggerEnter2D" : "OnTriggerExit2D", other);
+        public static void SendTrigger(GameObject to, Collider2D other, bool enter)
+        {
+            StartNew();
+            to.SendMessage(enter ? "OnTriggerEnter2D" : "OnTriggerExit2D", other);
+        }
     }
 }

@@ -10,6 +10,12 @@ public class MatchTests : GameTest
     public void MatchRunsFromThePlayersShotToTheGameOverMenu()
     {
         play();
+        run("click Canvas/SettingsButton");   // the settings pause the match; the other hand reloads it on the right
+        Assert.Equal(0, Time.timeScale);
+        run("click Canvas/Settings/Hand/HandLeft");
+        Assert.Contains("scene: PlayingSceneRight", run("click Canvas/Settings/Close"));
+        Assert.Equal(1, Time.timeScale);
+        run("wait 1");
         shoot(Enemy + "/Stickman/Body");
         shoot(Enemy + "/Stickman/Head");
         Assert.NotNull(GameObject.Find(Enemy + "/HeadshotTip(Clone)"));
@@ -31,6 +37,7 @@ public class MatchTests : GameTest
         Assert.Equal("15", text("Canvas/GameOver/Param/Coin"));
         Assert.Equal(1, GamePref.getScore());
         Assert.Equal(515, GamePref.getCoin());   // the time ran out: save me took no coins
+        Assert.Contains("log: Share score: 1", run("click Canvas/GameOver/Share"));
     }
 
     [Fact]

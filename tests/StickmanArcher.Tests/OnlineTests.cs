@@ -46,6 +46,7 @@ public class OnlineTests : GameTest
         Assert.Equal(new[] { "Robin", "2", "1", "Donaln Trump", "12" }, new[] { "PlayerName", "PlayerScore", "PlayerHeadshot",
             "CompetitorName", "CompetitorScore" }.Select(t => text("Canvas/GameOver/" + t)));
         Assert.False(GameObject.Find("Canvas/GameOver/BetCoin"));
+        Assert.Contains("log: Share score", run("click Canvas/GameOver/Share"));
         Assert.Contains("scene: Select Play Mode", run("click Canvas/GameOver/Home"));
     }
 
@@ -67,6 +68,7 @@ public class OnlineTests : GameTest
         Assert.Contains("Canvas/GameOver/Title: You died", run("wait 2.1"));
         Assert.Equal("2", text("Canvas/GameOver/PlayerScore"));
         Assert.Equal(500, GamePref.getCoin());
+        Assert.Contains("log: Share score", run("click Canvas/GameOver/Share"));
         Assert.Contains("scene: Loading", run("click Canvas/GameOver/Replay"));
     }
 

@@ -48,7 +48,7 @@ public class ShopTests : GameTest
     public void coinPackIsUnpaidHereAndAPaidOneAddsItsCoinsDoubledOnTheFirstBuy()
     {
         start();
-        run(openShop);
+        run("click Canvas/Coin");   // the coin label opens the shop at its coin packs
         string pack = shop + "ShopCoinPanel/Content/Pack0/Preview/";
         Assert.Equal(new[] { "7000", "0.99 $" }, new[] { text(pack + "NumberOfCoin"), text(pack + "Cost") });
         Assert.Contains("purchaseFailedEvent", run("click " + shop + "ShopCoinPanel/Content/Pack0"));
