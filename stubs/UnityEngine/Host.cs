@@ -1,5 +1,5 @@
 // The plain stand-in of Unity's engine (part Host): what Unity's editor and player do, for the host program
-// and the tests (the contract is HOST_API.md): build scenes and prefabs, run frames, set input, deliver hits.
+// and the tests: build scenes and prefabs, run frames, set input, deliver hits.
 using System;
 
 namespace UnityEngine.StandIn
