@@ -181,17 +181,17 @@ public static partial class Game
     // the texts on screen (under PATH), then the objects there that a command acts on, as that command
     static string show(string path)
     {
-        var lines = texts().Where(t => path == null || t.Key.StartsWith(path)).Select(t => t.Key + ": " + t.Value);
-        var commands = acts<Button>("click").Concat(acts<EventTrigger>("click")).Concat(acts<ButtonLurchController>("click"))
-            .Concat(acts<DragConsoleController>("drag")).Concat(acts<InputField>("type")).Concat(acts<Collider2D>("hit")).Distinct();
-        lines = lines.Concat(commands.Where(c => path == null || c.Substring(c.IndexOf(' ') + 1).StartsWith(path)));
+        var lines = texts().Where(t => path == null || t.Key.StartsWith(path)).Select(t => t.Key + ": " + t.Value)
+            .Concat(acts<Button>("click", path)).Concat(acts<EventTrigger>("click", path)).Concat(acts<ButtonLurchController>("click", path))
+            .Concat(acts<DragConsoleController>("drag", path)).Concat(acts<InputField>("type", path)).Concat(acts<Collider2D>("hit", path)).Distinct();
         return string.Join("", lines.Select(l => l + "\n")) + report();
     }
 
-    // "command PATH" for each active T (an arrow is what hits, not a target)
-    static IEnumerable<string> acts<T>(string command) where T : Component
+    // "command PATH" for each active T under path (an arrow is what hits, not a target)
+    static IEnumerable<string> acts<T>(string command, string path) where T : Component
     {
-        return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.GetComponentInParent<ArrowController>() == null).Select(c => command + " " + pathOf(c.transform));
+        return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.GetComponentInParent<ArrowController>() == null)
+            .Select(c => pathOf(c.transform)).Where(p => path == null || p.StartsWith(path)).Select(p => command + " " + p);
     }
 
     static Dictionary<string, string> texts()
