@@ -36,11 +36,11 @@ public class StickmanCollisionController : MonoBehaviour {
 
         float _otherMass;
 
-        if(other.contacts[0].collider.attachedRigidbody == null){
+        if(other.contacts[0].otherCollider.attachedRigidbody == null){
             _otherMass = 1f;
         }
         else{
-            _otherMass = other.contacts[0].collider.attachedRigidbody.mass;
+            _otherMass = other.contacts[0].otherCollider.attachedRigidbody.mass;
         }
 
         float weightRate = (_otherMass > _mass) ? _mass / _otherMass : 2 - _otherMass / _mass;
@@ -62,7 +62,7 @@ public class StickmanCollisionController : MonoBehaviour {
         _blood.position = point;
         _blood.rotation = Quaternion.identity;
         var bc  = _blood.GetComponent<BloodController>();
-        bc.angle  = (normalAngle + MomentumAngle) / 2f;
+        bc.angle  = UniversalFunc.vector2ToAngle(normal.normalized - other.collisionVelocity().normalized);
         bc.duration = duration;
         bc.rateOverTimeScale = Mathf.Lerp(1f, maximumRateOverTime, percent);
     }

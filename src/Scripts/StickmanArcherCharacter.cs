@@ -108,8 +108,8 @@ public class StickmanArcherCharacter : MonoBehaviour
         if (otherCollider2D.GetComponent<HealthItemController>())
         {
             HealthItemController healthItemController = otherCollider2D.GetComponent<HealthItemController>();
-            healthItemController.setOwner(gameObject);
-            this.addHealth(health.maximumHealth);
+            if (healthItemController.setOwner(gameObject))
+                this.addHealth(health.maximumHealth);
         }
         else
         {

@@ -85,7 +85,7 @@ namespace UnityEngine.StandIn
 
         // A hit, as Unity's physics would deliver it: OnCollisionEnter2D(Collision2D) to the components of `to`,
         // the collision naming `other` (its collider, object, transform, rigidbody), one contact at `point`
-        // (normal against the relative velocity) and the relative velocity.
+        // (normal against the relative velocity; its otherCollider is `to`'s own) and the relative velocity.
         public static void SendCollision(GameObject to, Collider2D other, Vector2 point, Vector2 relativeVelocity)
         {
             StartNew();
@@ -95,7 +95,7 @@ namespace UnityEngine.StandIn
                 collider = other,
                 rigidbody = other ? other.attachedRigidbody : null,
                 relativeVelocity = relativeVelocity,
-                contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other } },
+                contacts = new[] { new ContactPoint2D { point = point, normal = normal, collider = other, otherCollider = to.GetComponent<Collider2D>() } },
             };
             to.SendMessage("OnCollisionEnter2D", collision);
         }

@@ -106,6 +106,7 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
     }
 
     public class Collision2D

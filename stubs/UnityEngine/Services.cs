@@ -381,7 +381,7 @@ namespace UnityEngine
 
     // A local path or file:// URL reads that file (a relative path from the player's folder, beside the
     // game, whatever the shell's current folder); anything else has no network. Done at once.
-    public class WWW
+    public class WWW : IDisposable
     {
         public string text { get; } = "";
         public string error { get; }
@@ -392,6 +392,7 @@ namespace UnityEngine
             catch (Exception e) { error = e.Message; }
         }
         public void LoadImageIntoTexture(Texture2D texture) { }
+        public void Dispose() { }
     }
 }
 

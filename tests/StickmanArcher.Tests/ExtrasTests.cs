@@ -119,6 +119,11 @@ public class ExtrasTests : GameTest
     public void ThePromotedGameShowsRotatesHidesInAMatchAndOpensOnAClick()
     {
         guideSeen();
+        // a script that reads the accessor before the promotion's Start (Unity orders no Starts): it stays
+        UnityEngine.StandIn.Host.Build(() => new GameObject("PELSAREXGlobal").AddComponent<PELSAREXGlobal>());
+        Assert.NotNull(PELSAREXGlobal.bip);
+        run("wait 0.1");
+        Assert.True(shown("PELSAREXGlobal"));
         start();
         run("wait 1");
         Assert.Equal("Bow Duel", find<UILabel>("PELSAREXGlobal/PromoIcon/Name").text);

@@ -69,6 +69,7 @@ public class SaveMeMenuController : MonoBehaviour
         {
             action(true);
         }
+        www.Dispose();
     }
 
     public void buyByCoin()

@@ -68,6 +68,14 @@ public class AutomaticStickmanController : MonoBehaviour
 		Destroy(this);
 	}
 
+	void OnDestroy()
+	{
+		if(archer == null) return;
+		archer.onDie.RemoveListener(onStickmanArcherDie);
+		archer.onFreeze.RemoveListener(orderFreeze);
+		archer.onUnfreeze.RemoveListener(orderShootable);
+	}
+
 	void updateRival()
 	{
 		rival = FindObjectsOfType<StickmanArcherCharacter>().Where(a => a.gameObject.layer != archer.gameObject.layer).FirstOrDefault();

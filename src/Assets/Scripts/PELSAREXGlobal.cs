@@ -30,7 +30,7 @@ public class PELSAREXGlobal : MonoBehaviour
 
   private void Start()
   {
-    if (instance)
+    if (instance && instance != this)
     {
       Destroy(gameObject);
     }
@@ -179,6 +179,7 @@ public class PELSAREXGlobal : MonoBehaviour
 
   IEnumerator GetTextureLogoMyAd(string url, UI2DSprite spritemyad)
   {
+    jdiad myad = myads[curtmyad];
     var www = new WWW(url);
     yield return www;
 
@@ -191,7 +192,7 @@ public class PELSAREXGlobal : MonoBehaviour
           spritemyad.sprite2D.rect,
           new Vector2(0.5f, 0.5f)
       );
-      myads[curtmyad].imagelogo = spritelogo;
+      myad.imagelogo = spritelogo;
       spritemyad.sprite2D = spritelogo;
       iconlogoqagame.GetComponent<UIButton>().normalSprite2D = spritelogo;
       iconlogoqagame.transform.GetChild(0).GetComponent<UILabel>().text = myads[curtmyad].gamename;
@@ -201,6 +202,7 @@ public class PELSAREXGlobal : MonoBehaviour
   }
   IEnumerator RefreshTextureLogoMyAd(string url, UI2DSprite spritemyad)
   {
+    jdiad myad = myads[curtmyad];
     var www = new WWW(url);
     yield return www;
 
@@ -215,7 +217,7 @@ public class PELSAREXGlobal : MonoBehaviour
         spritemyad.sprite2D.rect,
         new Vector2(0.5f, 0.5f)
       );
-      myads[curtmyad].imagelogo = spritelogo;
+      myad.imagelogo = spritelogo;
 
       spritemyad.sprite2D = spritelogo;
       iconlogoqagame.GetComponent<UIButton>().normalSprite2D = spritelogo;

@@ -26,8 +26,8 @@ public class RectTransformTouch : MonoBehaviour
             if (rect.rect.Contains(transform.InverseTransformPoint(point)))
             {
                 onTouchDown.Invoke();
+                pressDown = true;
             }
-            pressDown = true;
         }
         if (Input.GetMouseButtonUp(0) && pressDown)
         {

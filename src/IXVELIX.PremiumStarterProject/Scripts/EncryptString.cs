@@ -72,7 +72,7 @@ public static class EncryptString
 
     public static string Decrypt(string cipherText)
     {
-        if (cipherText.Length != 24) return cipherText;
+        if (cipherText.Length < 24) return cipherText;
         string key = "PASSWORD_PLACEHOLDER";
         cipherText = cipherText.Replace(" ", "+");
         byte[] cipherBytes = Convert.FromBase64String(cipherText);
@@ -107,8 +107,11 @@ public static class EncryptString
         byte[] salt = Generate256BitsOfRandomEntropy();
         byte[] iv = Generate256BitsOfRandomEntropy();
         byte[] plaintextBytes = Encoding.UTF8.GetBytes(plaintext);
-        Rfc2898DeriveBytes rfc2898DeriveBytes = new Rfc2898DeriveBytes(password, salt, DerivationIterations);
-        byte[] key = rfc2898DeriveBytes.GetBytes(Keysize / 8);
+        byte[] key;
+        using (Rfc2898DeriveBytes rfc2898DeriveBytes = new Rfc2898DeriveBytes(password, salt, DerivationIterations))
+        {
+            key = rfc2898DeriveBytes.GetBytes(Keysize / 8);
+        }
         using (RijndaelManaged rijndaelManaged = new RijndaelManaged())
         {
             rijndaelManaged.BlockSize = Keysize;
@@ -167,8 +170,10 @@ public static class EncryptString
     private static byte[] Generate256BitsOfRandomEntropy()
     {
         byte[] randomBytes = new byte[32];
-        RNGCryptoServiceProvider rngCsp = new RNGCryptoServiceProvider();
-        rngCsp.GetBytes(randomBytes);
+        using (RNGCryptoServiceProvider rngCsp = new RNGCryptoServiceProvider())
+        {
+            rngCsp.GetBytes(randomBytes);
+        }
         return randomBytes;
     }
 }

@@ -110,7 +110,7 @@ public class OnlineTopPlayerArranger : MonoBehaviour
 
 		int targetIndex = playersInformation.playersInformation.OrderBy(x => { return x == playerInformation ? moveToRank : x.rank; }).ToList().IndexOf(playerInformation);
 
-		if(paerPlayerIndex >= 0 && playersInformation.playersInformation[paerPlayerIndex].rank == moveToRank)
+		if(paerPlayerIndex >= 0 && paerPlayerIndex < playersInformation.playersInformation.Length && playersInformation.playersInformation[paerPlayerIndex].rank == moveToRank)
 		{
 			targetIndex = paerPlayerIndex;
 		}

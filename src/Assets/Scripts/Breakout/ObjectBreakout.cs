@@ -40,6 +40,7 @@ public class ObjectBreakout : MonoBehaviour
             }
 
             Destroy(gameObject);
+            onBreakOut.Invoke();
             return;
         }
         else

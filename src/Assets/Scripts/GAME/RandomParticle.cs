@@ -28,7 +28,7 @@ public class RandomParticle : MonoBehaviour {
     void generateParticle(){
         ParticleSystem go = Instantiate(particlePrefabs[Random.Range(0,particlePrefabs.Length)].transform,transform,false).GetComponent<ParticleSystem>();
         
-        Vector2 playPosition = Vector2.Lerp(rectTransform.rect.min , rectTransform.rect.max , Random.Range(0f,1f));
+        Vector2 playPosition = new Vector2(Random.Range(rectTransform.rect.min.x, rectTransform.rect.max.x), Random.Range(rectTransform.rect.min.y, rectTransform.rect.max.y));
         go.transform.position = rectTransform.TransformPoint(playPosition);
         go.gameObject.SetActive(true);
         audioSource.PlayOneShot(popClip);

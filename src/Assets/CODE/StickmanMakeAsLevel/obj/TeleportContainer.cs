@@ -84,7 +84,7 @@ public class TeleportContainer : MonoBehaviour
     private bool isJointConnectedBodyInTransform(Joint2D joint, Transform root)
     {
         var body = getConnectedRigidbody(joint);
-        return isChildOf(body.transform, root);
+        return body != null && isChildOf(body.transform, root);
     }
 
     private Rigidbody2D getConnectedRigidbody(Joint2D joint)

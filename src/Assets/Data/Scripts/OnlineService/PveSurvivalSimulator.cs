@@ -43,6 +43,7 @@ public class FOnSurvivalSimulation : MonoBehaviour
             delay(() =>
             {
                 competitorKill += 1;
+                competitorScore += 1;
                 actCompetitorUpdateNewScore(new FOnSurvival.CompetitorScoreInformation()
                 {
                     competitorWinRound = competitorKill,

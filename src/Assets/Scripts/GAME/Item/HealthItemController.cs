@@ -15,8 +15,8 @@ public class HealthItemController : ItemInterface
 	public void onHealthItemCollide(GameObject self,Collider2D other){
          StickmanArcherCharacter stickmanArcherCharacter = UniGOFunc.getParent(other.transform,typeof(StickmanArcherCharacter)).GetComponent<StickmanArcherCharacter>();
         if(stickmanArcherCharacter!=null){
-            setOwner(stickmanArcherCharacter.gameObject);
-            stickmanArcherCharacter.addHealth(stickmanArcherCharacter.health.maximumHealth);
+            if(setOwner(stickmanArcherCharacter.gameObject))
+                stickmanArcherCharacter.addHealth(stickmanArcherCharacter.health.maximumHealth);
         }
     }
     public override bool setOwner(GameObject og)

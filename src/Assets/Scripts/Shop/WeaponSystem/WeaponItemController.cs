@@ -54,6 +54,7 @@ public class WeaponItemController : MonoBehaviour {
 
     IEnumerator setAtView()
     {
+        yield return new WaitForEndOfFrame();
         ScrollRect scroller = GetComponentInParent<ScrollRect>();
         RectTransform scrollerRect = scroller.GetComponent<RectTransform>();
         Vector2 itemPosition = transform.TransformPoint(rect.rect.center);
@@ -72,7 +73,6 @@ public class WeaponItemController : MonoBehaviour {
             distanceToShiftScroller.x = -Mathf.Min(Mathf.Abs(distanceToShiftScroller.x), contentMax.x - scrollerMax.x);
         
         scroller.content.position = new Vector3(scroller.content.position.x + distanceToShiftScroller.x, scroller.content.position.y, scroller.content.position.z);
-        yield return new WaitForEndOfFrame();
         
     }
 

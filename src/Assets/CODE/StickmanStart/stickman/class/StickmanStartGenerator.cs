@@ -53,7 +53,7 @@ public class StickmanStartGenerator : MonoBehaviour
     {
         if (!jointAspects.ContainsKey(name))
         {
-            Debug.LogError("Wrong Aspect \"name\" at applyAspect");
+            Debug.LogError("Wrong Aspect \"" + name + "\" at applyAspect");
             return false;
         }
 
