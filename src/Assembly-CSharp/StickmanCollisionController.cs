@@ -62,7 +62,7 @@ public class StickmanCollisionController : MonoBehaviour {
         _blood.position = point;
         _blood.rotation = Quaternion.identity;
         var bc  = _blood.GetComponent<BloodController>();
-        bc.angle  = UniversalFunc.vector2ToAngle(normal.normalized - other.collisionVelocity().normalized);
+        bc.angle  = MomentumAngle + UniversalFunc.offsetOfAngle(normalAngle, MomentumAngle) / 2f;
         bc.duration = duration;
         bc.rateOverTimeScale = Mathf.Lerp(1f, maximumRateOverTime, percent);
     }
