@@ -3,22 +3,22 @@ using UnityEngine;
 
 public class OnlineCountdownCommunicate
 {
-    public static OnlineCountdownCommunicate ࢯ;
+    public static OnlineCountdownCommunicate instance;
 
     Action<FOnCountdown.PlayerAddScoreInformation> onPlayerAddScoreHit;
     Action clientFinishCmd;
     Action playerCountFinishCmd;
-    public FOnCountdown.CountdownStartInformation ࡀ;
-    [NonSerialized] public FOnCountdown.CountdownFinishInformation ࡨ;
+    public FOnCountdown.CountdownStartInformation countdownStartInformation;
+    [NonSerialized] public FOnCountdown.CountdownFinishInformation countdownFinishInformation;
     bool isPlayerCountFinished;
     bool isGameOver;
     public OnlineCountdownCommunicate()
     {
         OnlineCountdownSequeneAction.clearAll();
-        ࢯ = this;
+        instance = this;
         Action<FOnCountdown.CountdownStartInformation> OnCountdownInitializedCmd = (FOnCountdown.CountdownStartInformation startInformation) =>
         {
-            ࡀ = startInformation;
+            countdownStartInformation = startInformation;
             OnlineCountdownSequeneAction.addAction(() =>
             {
                 OnlineCountdownSceneController.instance.scoreView.initContent();
@@ -63,7 +63,7 @@ public class OnlineCountdownCommunicate
                 {
                     totalCoin = 0;
                 }
-                ࡨ = finishInformation;
+                countdownFinishInformation = finishInformation;
 
                 OnlineCountdownGameOverController.totalCoin = totalCoin;
                 //showMenu

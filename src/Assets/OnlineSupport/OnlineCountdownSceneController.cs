@@ -44,7 +44,7 @@ public class OnlineCountdownSceneController : MonoBehaviour
         AutomaticStickmanController.perfectShotCountMin = 3;
         AutomaticStickmanController.perfectShotCountMax = 6;
         AutomaticStickmanController.shootDelay = 4.5f;
-        serverCommunicate = OnlineCountdownCommunicate.ࢯ;
+        serverCommunicate = OnlineCountdownCommunicate.instance;
     }
     void generatePlayer()
     {
@@ -116,7 +116,7 @@ public class OnlineCountdownSceneController : MonoBehaviour
         startMatch.startCount(() =>
         {
             Time.timeScale = 1f;
-            instance.countdownView.resetTime(OnlineCountdownCommunicate.ࢯ.ࡀ.countStartSecond);
+            instance.countdownView.resetTime(OnlineCountdownCommunicate.instance.countdownStartInformation.countStartSecond);
         });
     }
 
@@ -374,13 +374,13 @@ public class OnlineCountdownSceneController : MonoBehaviour
     }
     public void backButton()
     {
-        OnlineCountdownCommunicate.ࢯ.playerExit();
+        OnlineCountdownCommunicate.instance.playerExit();
         OnlineSceneManager.loadSelectMode();
     }
     public void countFinish()
     {
 
-        OnlineCountdownCommunicate.ࢯ.countFinish();
+        OnlineCountdownCommunicate.instance.countFinish();
     }
     #endregion
 }

@@ -12,7 +12,7 @@ public class OnlineCountdownGameOverController : MonoBehaviour
     public static float totalCoin;
     void Start()
     {
-        setValue(OnlineCountdownSceneController.instance.serverCommunicate.ࡨ);
+        setValue(OnlineCountdownSceneController.instance.serverCommunicate.countdownFinishInformation);
         Time.timeScale = 0;
     }
 
