@@ -121,7 +121,7 @@ public class ExtrasTests : GameTest
         guideSeen();
         // a script that reads the accessor before the promotion's Start (Unity orders no Starts): it stays
         UnityEngine.StandIn.Host.Build(() => new GameObject("PELSAREXGlobal").AddComponent<PELSAREXGlobal>());
-        Assert.NotNull(PELSAREXGlobal.bip);
+        Assert.NotNull(PELSAREXGlobal.Instance);
         run("wait 0.1");
         Assert.True(shown("PELSAREXGlobal"));
         start();

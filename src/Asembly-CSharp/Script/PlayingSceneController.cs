@@ -44,7 +44,7 @@ public class PlayingSceneController : MonoBehaviour
         PlayingSceneController.instance = this;
         
         Application.targetFrameRate = 60;
-        PELSAREXGlobal.bip.callhidemyad();
+        PELSAREXGlobal.Instance.callhidemyad();
         bestScore = GamePref.getScore();
 
         var practica1 = 3;

@@ -11,7 +11,7 @@ public static class FOnUsername
         PlayerPrefs.SetString(UsernameKey, newValue);
         PlayerPrefs.Save();
     }
-    public static string bil
+    public static string userId
     {
         get
         {

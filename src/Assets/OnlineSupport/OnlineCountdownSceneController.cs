@@ -32,7 +32,7 @@ public class OnlineCountdownSceneController : MonoBehaviour
 
     public StartMatchController startMatch;
 
-    int[] barriers;
+    int[] _rewardSpawnInvoke;
 
     [NonSerialized] public bool playerAlive;
     
@@ -197,25 +197,25 @@ public class OnlineCountdownSceneController : MonoBehaviour
             twoStickman();
         }
     }
-    int[] bim {
+    int[] rewardSpawnInvoke {
         get
         {
-            if (barriers == null)
+            if (_rewardSpawnInvoke == null)
             {
-                barriers = new int[51];
-                barriers[0] = -1;
-                barriers[1] = UnityEngine.Random.Range(11, 30);
-                for (int i = 2; i < barriers.Length; i++)
+                _rewardSpawnInvoke = new int[51];
+                _rewardSpawnInvoke[0] = -1;
+                _rewardSpawnInvoke[1] = UnityEngine.Random.Range(11, 30);
+                for (int i = 2; i < _rewardSpawnInvoke.Length; i++)
                 {
-                    barriers[i] = UnityEngine.Random.Range(Mathf.Max(barriers[1] + 15, (i - 1) * 30), i * 30);
+                    _rewardSpawnInvoke[i] = UnityEngine.Random.Range(Mathf.Max(_rewardSpawnInvoke[1] + 15, (i - 1) * 30), i * 30);
                 }
             }
-            return barriers;
+            return _rewardSpawnInvoke;
         }
     }
     public bool hasReward(int score)
     {
-        return bim.Contains(score);
+        return rewardSpawnInvoke.Contains(score);
     }
     public int getCurrentPlayingScore()
     {

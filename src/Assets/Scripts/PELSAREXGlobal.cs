@@ -10,13 +10,13 @@ public class PELSAREXGlobal : MonoBehaviour
   private int idad;
   private int curtmyad;
   private float timerad;
-  private List<jdiad> myads = new List<jdiad>();
+  private List<MyAd> myads = new List<MyAd>();
   private bool readymyad;
   private bool runmyad;
   private bool stopad;
   private static PELSAREXGlobal instance;
 
-  public static PELSAREXGlobal bip
+  public static PELSAREXGlobal Instance
   {
     get
     {
@@ -63,7 +63,7 @@ public class PELSAREXGlobal : MonoBehaviour
       GlobalVariable.customtimer = long.Parse(N["timer"].Value);
       for (int i = 0; i < N["jdiad"].Count; i++)
       {
-        myads.Add(new jdiad(
+        myads.Add(new MyAd(
             N["jdiad"][i]["linkimage"].Value,
             N["jdiad"][i]["linkdownload"].Value,
             N["jdiad"][i]["namegame"].Value,
@@ -179,16 +179,16 @@ public class PELSAREXGlobal : MonoBehaviour
 
   IEnumerator GetTextureLogoMyAd(string url, UI2DSprite spritemyad)
   {
-    jdiad myad = myads[curtmyad];
+    MyAd myad = myads[curtmyad];
     var www = new WWW(url);
     yield return www;
 
-    Texture2D texlogompdsp = new Texture2D(230, 70, TextureFormat.RGB24, false);
-    www.LoadImageIntoTexture(texlogompdsp);
-    if (texlogompdsp != null && (string.IsNullOrEmpty(www.error)))
+    Texture2D texturelogo = new Texture2D(230, 70, TextureFormat.RGB24, false);
+    www.LoadImageIntoTexture(texturelogo);
+    if (texturelogo != null && (string.IsNullOrEmpty(www.error)))
     {
       Sprite spritelogo = Sprite.Create(
-          texlogompdsp,
+          texturelogo,
           spritemyad.sprite2D.rect,
           new Vector2(0.5f, 0.5f)
       );
@@ -202,18 +202,18 @@ public class PELSAREXGlobal : MonoBehaviour
   }
   IEnumerator RefreshTextureLogoMyAd(string url, UI2DSprite spritemyad)
   {
-    jdiad myad = myads[curtmyad];
+    MyAd myad = myads[curtmyad];
     var www = new WWW(url);
     yield return www;
 
-    Texture2D texlogompdsp = new Texture2D(230, 70, TextureFormat.RGB24, false);
-    www.LoadImageIntoTexture(texlogompdsp);
-    if (texlogompdsp != null && (string.IsNullOrEmpty(www.error)))
+    Texture2D texturelogo = new Texture2D(230, 70, TextureFormat.RGB24, false);
+    www.LoadImageIntoTexture(texturelogo);
+    if (texturelogo != null && (string.IsNullOrEmpty(www.error)))
     {
       runmyad = true;
       timerad = Time.unscaledTime;
       Sprite spritelogo = Sprite.Create(
-        texlogompdsp,
+        texturelogo,
         spritemyad.sprite2D.rect,
         new Vector2(0.5f, 0.5f)
       );
@@ -249,14 +249,14 @@ public class PELSAREXGlobal : MonoBehaviour
   }
 }
 
-public class jdiad
+public class MyAd
 {
   public string linkimage;
   public string linkdownload;
   public string gamename;
   public string promotext;
   public Sprite imagelogo;
-  public jdiad(string linki, string linkd, string gn, string pt)
+  public MyAd(string linki, string linkd, string gn, string pt)
   {
     linkimage = linki;
     linkdownload = linkd;

@@ -16,11 +16,11 @@ public static class GlobalFunction
         AdNetwork.showBanner(show);
         if (show)
         {
-            PELSAREXGlobal.bip.callshowmyad();
+            PELSAREXGlobal.Instance.callshowmyad();
         }
         else
         {
-            PELSAREXGlobal.bip.callhidemyad();
+            PELSAREXGlobal.Instance.callhidemyad();
         }
     }
 

@@ -32,18 +32,18 @@ public class OnlineSurvivalSceneController : MonoBehaviour{
     public Transform playingStickman;
     public OnlineSurvivalCommunicate serverCommunicate;
     public StartMatchController startMatch;
-    private int[] _bin = null;
-    private int[] bin{
+    private int[] _rewardSpawnInvoke = null;
+    private int[] rewardSpawnInvoke{
         get{
-            if(_bin == null){
-                _bin = new int[51];
-                _bin[0] = -1;
-                _bin[1] = Random.Range(11,30);
-                for(int i = 2;i < _bin.Length;i++){
-                    _bin[i] = Random.Range(Mathf.Max(_bin[1]+15, (i-1)*30), i*30);
+            if(_rewardSpawnInvoke == null){
+                _rewardSpawnInvoke = new int[51];
+                _rewardSpawnInvoke[0] = -1;
+                _rewardSpawnInvoke[1] = Random.Range(11,30);
+                for(int i = 2;i < _rewardSpawnInvoke.Length;i++){
+                    _rewardSpawnInvoke[i] = Random.Range(Mathf.Max(_rewardSpawnInvoke[1]+15, (i-1)*30), i*30);
                 }
             }
-            return _bin;
+            return _rewardSpawnInvoke;
         }
     }
     [System.NonSerialized]
@@ -190,8 +190,8 @@ public class OnlineSurvivalSceneController : MonoBehaviour{
             twoStickman();
         }
     }
-    public bool hasReward(int itemId){
-        return bin.Contains(itemId);
+    public bool hasReward(int score){
+        return rewardSpawnInvoke.Contains(score);
     }
     public int getCurrentPlayingScore(){
         return playerScore;

@@ -30,7 +30,7 @@ public class StickmanUpdater : MonoBehaviour
 
     public bool forceUseVideoReward = true;
 
-    public bool bjg { get => watchRight; set { watchRight = value; } }
+    public bool isWatchRight { get => watchRight; set { watchRight = value; } }
 
     private void Awake()
     {      
