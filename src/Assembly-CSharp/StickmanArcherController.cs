@@ -323,16 +323,16 @@ public class StickmanArcherController : MonoBehaviour
         return (Random.Range(0, 100) % 2 != 0) ? -1 : 1;
     }
 
-    public void shot(float targetAngle, float velocity, Vector3 target)
+    public void shot(float velocity, float targetAngle, Vector3 target)
     {
         if (!alive)
         {
             return;
         }
 
-        if (targetAngle >= 0f && isShootable())
+        if (velocity >= 0f && isShootable())
         {
-            StartCoroutine(_shot(velocity, targetAngle, target, anim[anim_shot].length * delayShot));
+            StartCoroutine(_shot(targetAngle, velocity, target, anim[anim_shot].length * delayShot));
 
             StartCoroutine(minusSuperArrow(anim[anim_shot].length));
 
@@ -345,7 +345,7 @@ public class StickmanArcherController : MonoBehaviour
         }
     }
 
-    public void bowling(float shotTime, float pullingTime)
+    public void bowling(float pullingTime, float shotTime)
     {
         if (!alive)
         {
@@ -354,7 +354,7 @@ public class StickmanArcherController : MonoBehaviour
 
         onBowPulling.Invoke();
 
-        setBow(pullingTime, shotTime);
+        setBow(shotTime, pullingTime);
     }
     
     private IEnumerator _shot(float targetAngle, float velocity, Vector3 target, float shootDelay)

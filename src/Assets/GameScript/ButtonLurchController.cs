@@ -140,12 +140,12 @@ public class ButtonLurchController : MonoBehaviour
         var animState = anima[stateAnim];
 
 
-        bool stop = true;
+        bool running = true;
         float timeRun = 0, realtimeSinceStartup = 0, tprev = 0;
         float timeTmp = 0, tDelta = 0;
         anima.Play(stateAnim);
         tprev = Time.realtimeSinceStartup;
-        while (stop)
+        while (running)
         {
             timeTmp = Time.realtimeSinceStartup;
             tDelta = timeTmp - tprev;
@@ -158,7 +158,7 @@ public class ButtonLurchController : MonoBehaviour
             {
                 if (animState.wrapMode != WrapMode.Loop)
                 {
-                    stop = false;
+                    running = false;
 
                 }
                 else

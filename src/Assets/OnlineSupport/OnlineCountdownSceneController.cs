@@ -328,15 +328,15 @@ public class OnlineCountdownSceneController : MonoBehaviour
         automaticSpawn1.transform.SetParent(twoStickmanSpawner);
         AutomaticSpawnController automaticSpawn2 = Instantiate(automaticSpawn1.transform, automaticSpawn1.transform.parent, false).GetComponent<AutomaticSpawnController>();
 
-        RectTransform rectTransformRightHand = twoStickmanSpawner.GetChild(0).GetComponent<RectTransform>();
-        RectTransform rectTransformLeftHand = twoStickmanSpawner.GetChild(1).GetComponent<RectTransform>();
-        updateSameSize(rectTransformLeftHand, automaticSpawn1.transform);
-        updateSameSize(rectTransformRightHand, automaticSpawn2.transform);
+        RectTransform spawnPoint1 = twoStickmanSpawner.GetChild(0).GetComponent<RectTransform>();
+        RectTransform spawnPoint2 = twoStickmanSpawner.GetChild(1).GetComponent<RectTransform>();
+        updateSameSize(spawnPoint2, automaticSpawn1.transform);
+        updateSameSize(spawnPoint1, automaticSpawn2.transform);
         twoStickmanSpawner.name += "[Updated]";
         Destroy(automaticSpawn.gameObject,10);
         Destroy(automaticSpawn);
-        Destroy(rectTransformRightHand.gameObject);
-        Destroy(rectTransformLeftHand.gameObject);
+        Destroy(spawnPoint1.gameObject);
+        Destroy(spawnPoint2.gameObject);
 
     }
 
@@ -345,10 +345,10 @@ public class OnlineCountdownSceneController : MonoBehaviour
         GameObject go = new GameObject();
         go.name = source.name;
         go.AddComponent<RectTransform>();
-        Transform rightHand = Instantiate(source.transform.GetChild(0), go.transform, false);
-        Transform leftHand = Instantiate(source.transform.GetChild(1), go.transform, false);
-        rightHand.name = source.transform.GetChild(0).name;
-        leftHand.name = source.transform.GetChild(1).name;
+        Transform spawningPoint = Instantiate(source.transform.GetChild(0), go.transform, false);
+        Transform stickmanMovePoint = Instantiate(source.transform.GetChild(1), go.transform, false);
+        spawningPoint.name = source.transform.GetChild(0).name;
+        stickmanMovePoint.name = source.transform.GetChild(1).name;
         return UniGOFunc.CopyComponent(source, go.gameObject);
     }
 

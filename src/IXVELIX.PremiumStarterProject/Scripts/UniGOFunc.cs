@@ -234,12 +234,12 @@ public static class UniGOFunc
 	}
 	#endregion END MISC
 
-	public static void showChilds(Transform tf, string[] thietbisd)
+	public static void showChilds(Transform tf, string[] names)
 	{
 		for (int i = 0; i < tf.childCount; i++)
 		{
 			Transform child = tf.GetChild(i);
-			child.gameObject.SetActive(UniversalFunc.isExist(child.name, thietbisd));
+			child.gameObject.SetActive(UniversalFunc.isExist(child.name, names));
 		}
 	}
 

@@ -11,19 +11,19 @@ public static class UniversalFunc
 		return (num1 <= num2 && (num1 >= num3)) || (num1 >= num2 && num1 <= num3);
 	}
 
-	public static bool isExist(Transform tf, Transform[] thietbisd)
+	public static bool isExist(Transform tf, Transform[] list)
 	{
-		if (thietbisd == null) return false;
-		for (int q = 0; q < thietbisd.Length; q++)
-			if (tf == thietbisd[q]) return true;
+		if (list == null) return false;
+		for (int q = 0; q < list.Length; q++)
+			if (tf == list[q]) return true;
 		return false;
 	}
 
-	public static bool isExist(string tf, string[] thietbisd)
+	public static bool isExist(string tf, string[] list)
 	{
-		if (thietbisd == null) return false;
-		for (int q = 0; q < thietbisd.Length; q++)
-			if (tf.Equals(thietbisd[q])) return true;
+		if (list == null) return false;
+		for (int q = 0; q < list.Length; q++)
+			if (tf.Equals(list[q])) return true;
 		return false;
 	}
 	/// <summary>

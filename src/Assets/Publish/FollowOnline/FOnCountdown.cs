@@ -74,12 +74,12 @@ public class FOnCountdownSimulation : MonoBehaviour
 		});
 
 		int _personalScore = 0;
-		int _personalMCount = 0;
+		int _personalHeadshotCount = 0;
 
 		addScore = delegate(FOnCountdown.PlayerAddScoreInformation arg) 
 		{
 			_personalScore += arg.ScorePointAdded;
-			_personalMCount +=  arg.isHeadshot ? 1 : 0;
+			_personalHeadshotCount +=  arg.isHeadshot ? 1 : 0;
 
 			Debug.Log("Push to server: add " + arg.ScorePointAdded + " score point and isHeadshot=" + arg.isHeadshot);
 		};
@@ -111,7 +111,7 @@ public class FOnCountdownSimulation : MonoBehaviour
 			_onCountdownFinish(new FOnCountdown.CountdownFinishInformation()
 			{
 				personalScore = _personalScore,
-				personalHeadshotCount = _personalMCount,
+				personalHeadshotCount = _personalHeadshotCount,
 				personalMWnCount = competitor_score,
 				competitorScore = competitor_score,
 				personalRanking = 2

@@ -117,9 +117,9 @@ public class FOnSurvivalSimulation : MonoBehaviour
         )
     {
         var gameObject = new GameObject("Survival Server Simulator");
-        var inbox = gameObject.AddComponent<FOnSurvivalSimulation>();
-        DontDestroyOnLoad(inbox.gameObject);
-        inbox._StartGame(actStart, ref actAddPlayerScore, actCompetitorUpdateNewScore, ref actCompetitorAddScore, actGameOver, ref actFinishForceByPause, actKnowPlayerHasQuit);
+        var fOnSurvivalSimulation = gameObject.AddComponent<FOnSurvivalSimulation>();
+        DontDestroyOnLoad(fOnSurvivalSimulation.gameObject);
+        fOnSurvivalSimulation._StartGame(actStart, ref actAddPlayerScore, actCompetitorUpdateNewScore, ref actCompetitorAddScore, actGameOver, ref actFinishForceByPause, actKnowPlayerHasQuit);
 
     }
 }
