@@ -55,7 +55,7 @@ public class StickmanArcherCharacter : MonoBehaviour
         }
         set
         {
-            (archer.anim as Behaviour).enabled = !value;
+            archer.anim.enabled = !value;
             if (value)
             {
                 onFreeze.Invoke();
@@ -236,7 +236,7 @@ public class StickmanArcherCharacter : MonoBehaviour
         }
         destroyComponent(typeof(ShieldController)); // Remove old object
 
-        ShieldController shield = Instantiate(itemShield, transform, false) as ShieldController;
+        ShieldController shield = Instantiate(itemShield, transform, false);
         shield.transform.rotation = Quaternion.identity;
         shield.transform.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 0, 0);
         shield.duration = duration;

@@ -78,7 +78,7 @@ public class PlayingSceneController : MonoBehaviour
         {
             if (this.player != null)
             {
-                Destroy(((Component) this.player).transform.parent.parent.gameObject);
+                Destroy(this.player.transform.parent.parent.gameObject);
                 var allStickmanArcher = FindObjectsOfType<StickmanArcherController>();
                 foreach (var stickmanArcherController in allStickmanArcher)
                 {
@@ -158,8 +158,8 @@ public class PlayingSceneController : MonoBehaviour
 
         if (this.score == 12)
         {
-            this.moveStickarcher(((Component) player).GetComponentInParent<StickmanUpdater>());
-            this.moveStickarcher(((Component) playerPrefab).GetComponentInChildren<StickmanUpdater>(true));
+            this.moveStickarcher(player.GetComponentInParent<StickmanUpdater>());
+            this.moveStickarcher(playerPrefab.GetComponentInChildren<StickmanUpdater>(true));
         }
 
 

@@ -50,13 +50,13 @@ public class ButtonLurchController : MonoBehaviour
 
             EventTrigger.Entry entry = new EventTrigger.Entry();
             entry.eventID = EventTriggerType.PointerDown;
-            entry.callback.AddListener((data) => { onPointerEnter((BaseEventData)data); });
+            entry.callback.AddListener((data) => { onPointerEnter(data); });
             trigger.triggers.Add(entry);
 
             //event click
             EventTrigger.Entry entry2 = new EventTrigger.Entry();
             entry2.eventID = EventTriggerType.PointerClick;
-            entry2.callback.AddListener((data) => { onPointerClicked((BaseEventData)data); });
+            entry2.callback.AddListener((data) => { onPointerClicked(data); });
             trigger.triggers.Add(entry2);
         }
 

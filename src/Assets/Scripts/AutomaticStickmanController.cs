@@ -172,7 +172,7 @@ public class AutomaticStickmanController : MonoBehaviour
 		float pullTime = 0.3f;
 		StartCoroutine(bow(normalizedAngle, bowTime, 0.0f));
 		
-		float pullValue = minForce / (float)(minForce + maxForce);			
+		float pullValue = minForce / (minForce + maxForce);			
 		StartCoroutine(pull(1.0f, pullTime, bowTime));
 		StartCoroutine(shot(force, normalizedToAngle(normalizedAngle), target, rate, bowTime + pullTime + pullDuration));
 	}

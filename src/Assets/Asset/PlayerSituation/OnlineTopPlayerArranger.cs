@@ -152,7 +152,7 @@ public class OnlineTopPlayerArranger : MonoBehaviour
 					{
 						anotherPlayerItem.panelRect.anchoredPosition = new Vector2(anotherPlayerItem.panelRect.anchoredPosition.x, changeValue);
 					}, new Vector2(anotherPlayerItem.panelRect.anchoredPosition.y, anotherPlayerItem.panelRect.anchoredPosition.y - space), waiteValueChangeToLastValueFraction * 0.8f, anotherPlayerMoveUpCurve);
-				}, Mathf.Max((((float)delayWaitLagTime) - rankCounting) * waiteValueChangeToLastValueFraction - waiteValueChangeToLastValueFraction * 0.8f, 0f) + waitForStartScrollingTime));		
+				}, Mathf.Max((delayWaitLagTime - rankCounting) * waiteValueChangeToLastValueFraction - waiteValueChangeToLastValueFraction * 0.8f, 0f) + waitForStartScrollingTime));		
 
 				i++;
 				rankCounting++;
@@ -176,7 +176,7 @@ public class OnlineTopPlayerArranger : MonoBehaviour
 					{
 						anotherPlayerItem.panelRect.anchoredPosition = new Vector2(anotherPlayerItem.panelRect.anchoredPosition.x, changeValue);
 					}, new Vector2(anotherPlayerItem.panelRect.anchoredPosition.y, anotherPlayerItem.panelRect.anchoredPosition.y + space), waiteValueChangeToLastValueFraction * 0.8f, anotherPlayerMoveDownCurve);
-				}, Mathf.Max(((float)delayWaitLagTime - rankCounting)* waiteValueChangeToLastValueFraction - waiteValueChangeToLastValueFraction * 0.8f, 0f) + waitForStartScrollingTime));	
+				}, Mathf.Max((delayWaitLagTime - rankCounting)* waiteValueChangeToLastValueFraction - waiteValueChangeToLastValueFraction * 0.8f, 0f) + waitForStartScrollingTime));	
 
 				i--;
 				rankCounting++;

@@ -71,7 +71,7 @@ public class BoomController : MonoBehaviour
         }
 
         CircleCollider2D damageRange = affectArea;
-        Vector2 point = (Vector2)damageRange.transform.TransformPoint(damageRange.offset);
+        Vector2 point = damageRange.transform.TransformPoint(damageRange.offset);
         float radius = damageRange.radius * damageRange.transform.lossyScale.x;
 
         Collider2D[] under = Physics2D.OverlapCircleAll(point, radius);

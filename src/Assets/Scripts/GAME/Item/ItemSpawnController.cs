@@ -82,7 +82,7 @@ public class ItemSpawnController : MonoBehaviour {
         float xx =  Random.Range(dd.x + (dd44.x - dd3.x), dd2.x + (dd44.x - dd4.x));
         float yy = dd2.y + (dd44.y - dd3.y);
 
-        Transform trans = (Transform) Instantiate(prefab,transform,false);
+        Transform trans = Instantiate(prefab,transform,false);
         trans.position = new Vector2( xx ,yy) ;
         trans.rotation = Quaternion.identity;
         
