@@ -47,12 +47,8 @@ public class PlayingSceneController : MonoBehaviour
         PELSAREXGlobal.Instance.callhidemyad();
         bestScore = GamePref.getScore();
 
-        var practica1 = 3;
-        var practica2 = 6;
-
-
-        AutomaticStickmanController.perfectShotCountMin = practica1;
-        AutomaticStickmanController.perfectShotCountMax = practica2;
+        AutomaticStickmanController.perfectShotCountMin = 3;
+        AutomaticStickmanController.perfectShotCountMax = 6;
         AutomaticStickmanController.shootDelay = 4.5f;
         Firebase.Analytics.FirebaseAnalytics.LogEvent("play one player");
     }
@@ -165,38 +161,26 @@ public class PlayingSceneController : MonoBehaviour
 
         if (this.score == 4)
         {
-            var practica1 = 2;
-            var practica2 = 4;
-
-            AutomaticStickmanController.perfectShotCountMin = practica1;
-            AutomaticStickmanController.perfectShotCountMax = practica2;
+            AutomaticStickmanController.perfectShotCountMin = 2;
+            AutomaticStickmanController.perfectShotCountMax = 4;
         }
         
         if (this.score == 10)
         {
-            var practica1 = 1;
-            var practica2 = 3;
-
-            AutomaticStickmanController.perfectShotCountMin = practica1;
-            AutomaticStickmanController.perfectShotCountMax = practica2;
+            AutomaticStickmanController.perfectShotCountMin = 1;
+            AutomaticStickmanController.perfectShotCountMax = 3;
         }
 
         if (this.score == 15)
         {
-            var practica1 = 1;
-            var practica2 = 2;
-
-            AutomaticStickmanController.perfectShotCountMin = practica1;
-            AutomaticStickmanController.perfectShotCountMax = practica2;
+            AutomaticStickmanController.perfectShotCountMin = 1;
+            AutomaticStickmanController.perfectShotCountMax = 2;
         }
         
         if (this.score == 20)
         {
-            var practica1 = 1;
-            var practica2 = 1;
-
-            AutomaticStickmanController.perfectShotCountMin = practica1;
-            AutomaticStickmanController.perfectShotCountMax = practica2;
+            AutomaticStickmanController.perfectShotCountMin = 1;
+            AutomaticStickmanController.perfectShotCountMax = 1;
         }
         
         

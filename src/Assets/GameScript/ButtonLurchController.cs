@@ -141,7 +141,7 @@ public class ButtonLurchController : MonoBehaviour
 
 
         bool running = true;
-        float timeRun = 0, realtimeSinceStartup = 0, tprev = 0;
+        float timeRun = 0, tprev = 0;
         float timeTmp = 0, tDelta = 0;
         anima.Play(stateAnim);
         tprev = Time.realtimeSinceStartup;

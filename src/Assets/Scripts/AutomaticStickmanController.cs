@@ -160,8 +160,7 @@ public class AutomaticStickmanController : MonoBehaviour
 		to += new Vector2(0, offset.y);
 		from += new Vector2(0, offset.y);
 		
-		Vector2 test = Vector2.Lerp(to, from, UnityEngine.Random.Range(0f, 1f));
-		return test;
+		return Vector2.Lerp(to, from, UnityEngine.Random.Range(0f, 1f));
 	}
 
 	IEnumerator orderShot(float normalizedAngle, float force, float pullDuration, float freezeDuration, Transform target, float rate)

@@ -112,36 +112,33 @@ public class GamePlayGuideController : MonoBehaviour
 
     void startAimingGuide(System.Action onComplete)
     {
-        var onCompleteAction = onComplete;
         aimGuide.onGuideCompleted.RemoveAllListeners();
         aimGuide.onGuideCompleted.AddListener(() =>
         {
             GuidePref.GuideAimingAction.setValue(true);
-            onCompleteAction();
+            onComplete();
         });
         SingleActive(aimGuide.transform);
     }
 
     void startBoomGuide(System.Action onComplete)
     {
-        var onCompleteAction = onComplete;
         boomGuide.onGuideCompleted.RemoveAllListeners();
         boomGuide.onGuideCompleted.AddListener(() =>
         {
             GuidePref.GuideBoomAction.setValue(true);
-            onCompleteAction();
+            onComplete();
         });
         SingleActive(boomGuide.transform);
     }
 
     void startSuperDamageGuide(System.Action onComplete)
     {
-        var onCompleteAction = onComplete;
         superDamageGuide.onGuideCompleted.RemoveAllListeners();
         superDamageGuide.onGuideCompleted.AddListener(() =>
         {
             GuidePref.GuideAimingItem.setValue(true);
-            onCompleteAction();
+            onComplete();
         });
         SingleActive(superDamageGuide.transform);
     }

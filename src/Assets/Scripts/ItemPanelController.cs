@@ -255,14 +255,12 @@ public class ItemPanelController : MonoBehaviour
         if (number <= 0)
         {
             tmp.enabled = false;
-            float alpha1 = 0.3f;
-            icon.color = changeAlpha(icon.color, alpha1);
+            icon.color = changeAlpha(icon.color, 0.3f);
         }
         else
         {
             tmp.enabled = true;
-            float alpha2 = 1.0f;
-            icon.color = changeAlpha(icon.color, alpha2);
+            icon.color = changeAlpha(icon.color, 1.0f);
         }
     }
 

@@ -35,12 +35,11 @@ public class StartMenuGuideController : MonoBehaviour
 
     void startPlayButtonGuide(System.Action onComplete)
     {
-        var onCompleteAction = onComplete;
         playButtonGuide.onGuideCompleted.RemoveAllListeners();
         playButtonGuide.onGuideCompleted.AddListener(() =>
         {
             GuidePref.GuideStartGame.setValue(true);
-            onCompleteAction();
+            onComplete();
         });
         SingleActive(playButtonGuide.transform);
     }

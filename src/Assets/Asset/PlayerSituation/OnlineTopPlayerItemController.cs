@@ -36,14 +36,12 @@ public class OnlineTopPlayerItemController : MonoBehaviour
 
 	public void animateRank(int fromNumber, float times, float waitStart)
 	{
-		int startValue = fromNumber;
-		float time = times;
-		number.text = "#" + startValue;
+		number.text = "#" + fromNumber;
 		StartCoroutine(UniGOFunc.delayCoroutine(delegate() 
 		{
 			TweenAction.addTweenAction(gameObject, delegate(float changeValue) {
 				number.text = "#" + Mathf.RoundToInt(changeValue);
-			}, new Vector2(startValue, info.rank), time, null);
+			}, new Vector2(fromNumber, info.rank), times, null);
 		}, waitStart));
 	}
 }

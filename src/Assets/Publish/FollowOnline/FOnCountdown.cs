@@ -65,8 +65,6 @@ public class FOnCountdownSimulation : MonoBehaviour
  		ref System.Action onPlayerFail, 
 		System.Action onServerError)
 	{
-		System.Action<FOnCountdown.CompetitorScoreInformation> _onCompetitorUpdated = onCompetitorUpdated;
-		System.Action<FOnCountdown.CountdownFinishInformation> _onCountdownFinish = onCountdownFinish;
 
 		onStartCountdown(new FOnCountdown.CountdownStartInformation()
 		{
@@ -97,7 +95,7 @@ public class FOnCountdownSimulation : MonoBehaviour
 			delay(delegate() 
 			{
 				competitor_score += 1;
-				_onCompetitorUpdated(new FOnCountdown.CompetitorScoreInformation()
+				onCompetitorUpdated(new FOnCountdown.CompetitorScoreInformation()
 				{
 					competitorScore = competitor_score
 				});
@@ -108,7 +106,7 @@ public class FOnCountdownSimulation : MonoBehaviour
 		{
 			Debug.Log("Push to server: Countdown completed");
 
-			_onCountdownFinish(new FOnCountdown.CountdownFinishInformation()
+			onCountdownFinish(new FOnCountdown.CountdownFinishInformation()
 			{
 				personalScore = _personalScore,
 				personalHeadshotCount = _personalHeadshotCount,

@@ -8,9 +8,7 @@ public static class FOnPlayerRecord
 
 	public static Records requestPlayerRecord(Action<Records> requestCallback)
 	{
-		System.Action<Records> _requestCallback = requestCallback;
-
-		_requestCallback(new Records()
+		requestCallback(new Records()
 			{
 				win = 100,
 				draw = 50,

@@ -8,9 +8,7 @@ public static class FOnTopPlayer
 
 	public static PlayerList requestTopPlayerInformation(Action<PlayerList> requestCallback)
 	{
-		System.Action<PlayerList> _requestCallback = requestCallback;
-
-		_requestCallback(new PlayerList()
+		requestCallback(new PlayerList()
 			{
 				playerIndex = 2,
 				playersInformation = new PlayerInformation[]

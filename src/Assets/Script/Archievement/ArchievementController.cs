@@ -102,8 +102,7 @@ public class ArchievementController : MonoBehaviour
             var components = popup.GetComponentsInChildren<ArchievementController>(true);
             for (int i = 0; i < components.Length; i++)
             {
-                var item = components[i];
-                return item;
+                return components[i];
             }
         }
 

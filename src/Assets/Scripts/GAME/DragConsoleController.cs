@@ -161,22 +161,18 @@ public class DragConsoleController : MonoBehaviour {
             return;
         }
         isDrag = true;
-        Vector2 dragStartVec = dragStart;
         
         if(!archerCharacter.isFreeze){
             showContent(true);
         }
-        dragClick = dragStartVec; 
+        dragClick = dragStart; 
     }
     void Dragging(Vector2 dragEnd){
         if(!isDrag){
             return;
         }
         
-        Vector2 dragEndVec = dragEnd;
-        
-        
-        setLine(dragClick,dragEndVec);
+        setLine(dragClick,dragEnd);
         
     }
     
@@ -185,9 +181,8 @@ public class DragConsoleController : MonoBehaviour {
             return;
         }
         isDrag = false;
-        Vector2 dragEndVec = dragEnd;
         showContent(false);
-        Vector3 dragDelta = dragClick-dragEndVec;
+        Vector3 dragDelta = dragClick-dragEnd;
         
         
         if(showGuide){
@@ -285,8 +280,7 @@ public class DragConsoleController : MonoBehaviour {
             
             if(showGuide && archerCharacter.archer.bowGuideController!=null && archerCharacter.archer.bowGuideController.transform.parent.gameObject.activeInHierarchy){
                 if(guideBowController == null || !guideBowController.gameObject.activeInHierarchy){
-                    Vector2 gv = guideVector;
-                    Vector2 gvv = getValue(gv);
+                    Vector2 gvv = getValue(guideVector);
                     onDragging.Invoke(  gvv.x,gvv.y);
 
                      UpdateGuideView();

@@ -29,11 +29,9 @@ public class OnlineSurvivalCommunicate{
         addScoreAction = (a) => {};
         System.Action<FOnSurvival.CompetitorScoreInformation> competitorScoreChanged = competitorStateChange;
         playerDeadAction = () => {};
-        System.Action<FOnSurvival.SurvivalFinishInformation> survivalFinish = (a) => {
-            FOnSurvival.SurvivalFinishInformation finishInformation = a;
-            var communicate = this;
+        System.Action<FOnSurvival.SurvivalFinishInformation> survivalFinish = (finishInformation) => {
             OnlineSurvivalSequeneAction.addAction(()=>{
-                communicate.destroyed = true;
+                destroyed = true;
                 int basicCoin = OnlineLoadingCommunicate.pairedInformation.betCoin;
                 int totalCoin = 0;
                 if(finishInformation.isWinOverall){
@@ -43,7 +41,7 @@ public class OnlineSurvivalCommunicate{
                 }else{
                     totalCoin = 0;
                 }
-                communicate.survivalFinishInformation = finishInformation;
+                survivalFinishInformation = finishInformation;
                 OnlineSurvivalGameOverController.totalCoin = totalCoin;
                 OnlineSurvivalSceneController.instance.gameOver(2f);
             });
@@ -71,10 +69,9 @@ public class OnlineSurvivalCommunicate{
         playerDeadAction();
     }
 
-    private static void competitorStateChange(FOnSurvival.CompetitorScoreInformation a){
-        FOnSurvival.CompetitorScoreInformation _survivalState = a;
+    private static void competitorStateChange(FOnSurvival.CompetitorScoreInformation competitorScore){
         OnlineSurvivalSequeneAction.addAction(()=>{
-            OnlineSurvivalSceneController.instance.scoreView.setCompetitorScore(_survivalState.competitorTotalAliveSecond);
+            OnlineSurvivalSceneController.instance.scoreView.setCompetitorScore(competitorScore.competitorTotalAliveSecond);
         });
     }
 

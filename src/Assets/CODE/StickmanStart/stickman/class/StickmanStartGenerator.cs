@@ -13,7 +13,7 @@ public class StickmanStartGenerator : MonoBehaviour
 
     private void Awake()
     {
-        childs = childs = UniGOFunc.getAllChildren(gameObject);
+        childs = UniGOFunc.getAllChildren(gameObject);
         addAspect("normal", JointUtility.getAllJoint(childs, colliderName));
 
         var GameObjects = getAllChildByName(childs, colliderName);

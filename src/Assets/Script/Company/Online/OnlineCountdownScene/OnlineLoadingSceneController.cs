@@ -299,7 +299,7 @@ public class OnlineLoadingSceneController : MonoBehaviour
         var newGO = new GameObject();
         newGO.name = original.name;
 
-        var newGO_RectTransform = newGO.AddComponent<RectTransform>();
+        newGO.AddComponent<RectTransform>();
         var newGO_SpawningPoint = Instantiate(original.transform.GetChild(0), newGO.transform, false);
         var newGO_StickmanMovePoint = Instantiate(original.transform.GetChild(1), newGO.transform, false);
 

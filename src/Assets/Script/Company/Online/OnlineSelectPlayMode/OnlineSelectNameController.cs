@@ -24,11 +24,10 @@ public class OnlineSelectNameController : MonoBehaviour
 
     public void startPopup(System.Action<string> action)
     {
-        System.Action<string> next = action;
         show();
         onOKButton.AddListener(delegate (string name)
         {
-            next(name);
+            action(name);
             hide();
         });
     }
