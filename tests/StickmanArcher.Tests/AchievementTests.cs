@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 9: the daily achievements, their popup and the start menu's achievement button.
+// The daily achievements, their popup and the start menu's achievement button.
 public class AchievementTests : GameTest
 {
     static ArchievementList list => ArchievementList.instance;

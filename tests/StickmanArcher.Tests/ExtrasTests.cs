@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 11 to 14: the gameplay guide, the video reward, rate me and the cross-promotion.
+// The gameplay guide, the video reward, rate me and the cross-promotion.
 public class ExtrasTests : GameTest
 {
     static bool shown(string path) => GameObject.Find(path) != null;

@@ -6,7 +6,7 @@ using OnePF;
 using UnityEngine;
 using Xunit;
 
-// Jobs 5 to 8: the shop (prefab ShopCoins: weapons, coin packs, items, packages) and the day's sale.
+// The shop (prefab ShopCoins: weapons, coin packs, items, packages) and the day's sale.
 public class ShopTests : GameTest
 {
     const string openShop = "click Canvas/Shop";   // the start menu's shop button: CoinController.showWeapons

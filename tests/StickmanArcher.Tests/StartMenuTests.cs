@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1, 2 and 15: the start menu, its settings and the language texts.
+// The start menu, its settings and the language texts.
 public class StartMenuTests : GameTest
 {
     [Fact]

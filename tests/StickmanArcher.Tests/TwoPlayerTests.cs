@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 4: the two-player match, from the start menu's button to its result.
+// The two-player match, from the start menu's button to its result.
 public class TwoPlayerTests : GameTest
 {
     const string one = "Canvas/Player1/Archer/StickmanArcher(Clone)", two = "Canvas/Player2/Archer/StickmanArcher(Clone)";

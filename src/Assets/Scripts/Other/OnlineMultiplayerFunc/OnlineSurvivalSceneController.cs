@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using Vector2 = UnityEngine.Vector2;
 using UnityEngine.UI;
 
 public class OnlineSurvivalSceneController : MonoBehaviour{

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// The rules of the game's own helper classes that the jobs rest on.
-public class GapsTests : GameTest
+// The rules of the game's own helper classes: TweenAction and the trigger callback.
+public class HelperClassTests : GameTest
 {
     [Fact]
     public void TweenActionReachesItsEndValueThenCallsOnFinishAndRemovesItself()
